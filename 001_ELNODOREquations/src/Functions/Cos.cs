@@ -1,0 +1,25 @@
+using System;
+
+namespace ELNODOR.Equations.Functions
+{
+    internal class Cos : Function
+    {
+        /// <summary>
+        /// Cosine of the one argument, taken by Math.Cos in radians; a non-double argument fails.
+        /// </summary>
+        internal override object Calculate()
+        {
+            if (Inputs.Count != 1)
+                throw new EquationException(Identifier + " requires exactly one input argument");
+
+            object input = Inputs[0].Calculate();
+            if (input is double)
+            {
+                var degrees = (double) input;
+                return Math.Cos(degrees);
+            }
+
+            throw new EquationException("Invalid input to function " + Identifier);
+        }
+    }
+}

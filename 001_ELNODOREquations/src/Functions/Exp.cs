@@ -1,0 +1,25 @@
+using System;
+
+namespace ELNODOR.Equations.Functions
+{
+    internal class Exp : Function
+    {
+        /// <summary>
+        /// Raises e to the one argument; large arguments overflow to positive infinity.
+        /// </summary>
+        internal override object Calculate()
+        {
+            if (Inputs.Count != 1)
+                throw new EquationException(Identifier + " requires exactly one input argument");
+
+            object input = Inputs[0].Calculate();
+            if (input is double)
+            {
+                var degrees = (double) input;
+                return Math.Exp(degrees);
+            }
+
+            throw new EquationException("Invalid input to function " + Identifier);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace ELNODOR.Equations.Functions
+{
+    internal class Ln : Function
+    {
+        /// <summary>
+        /// Natural logarithm; zero gives negative infinity and negative arguments give NaN.
+        /// </summary>
+        internal override object Calculate()
+        {
+            if (Inputs.Count != 1)
+                throw new EquationException(Identifier + " requires exactly one input argument");
+
+            object input = Inputs[0].Calculate();
+            if (input is double)
+            {
+                var degrees = (double) input;
+                return Math.Log(degrees);
+            }
+
+            throw new EquationException("Invalid input to function " + Identifier);
+        }
+    }
+}

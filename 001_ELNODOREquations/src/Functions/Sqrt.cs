@@ -1,0 +1,25 @@
+using System;
+
+namespace ELNODOR.Equations.Functions
+{
+    internal class Sqrt : Function
+    {
+        /// <summary>
+        /// Square root of the one argument; negative arguments give NaN rather than an exception.
+        /// </summary>
+        internal override object Calculate()
+        {
+            if (Inputs.Count != 1)
+                throw new EquationException(Identifier + " requires exactly one input argument");
+
+            object input = Inputs[0].Calculate();
+            if (input is double)
+            {
+                var degrees = (double) input;
+                return Math.Sqrt(degrees);
+            }
+
+            throw new EquationException("Invalid input to function " + Identifier);
+        }
+    }
+}

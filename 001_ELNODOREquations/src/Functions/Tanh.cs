@@ -1,0 +1,26 @@
+using System;
+
+namespace ELNODOR.Equations.Functions
+{
+    internal class Tanh : Function
+    {
+        /// <summary>
+        /// Hyperbolic tangent of the one argument; a non-double argument raises an
+        /// EquationException.
+        /// </summary>
+        internal override object Calculate()
+        {
+            if (Inputs.Count != 1)
+                throw new EquationException(Identifier + " requires exactly one input argument");
+
+            object input = Inputs[0].Calculate();
+            if (input is double)
+            {
+                var degrees = (double) input;
+                return Math.Tanh(degrees);
+            }
+
+            throw new EquationException("Invalid input to function " + Identifier);
+        }
+    }
+}
