@@ -1,18 +1,12 @@
 #!/bin/bash
-# Installs what is missing, builds every project and runs the tests under Mono (inside Xvfb,
-# since the tests create Windows Forms controls). Closes with the line "N passed, N failed".
+# Installs what is missing and builds (setup.sh), then runs the tests under Mono (inside Xvfb,
+# since the tests create Windows Forms controls; with the serial-line shim for the tests that
+# open a port). Closes with the line "N passed, N failed".
 cd "$(dirname "$0")"
-need=""
-for p in mono-complete xvfb xauth; do
-	dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
-done
-if [ -n "$need" ]; then
-	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null || exit 1
-fi
-dotnet build ELNODOR.slnx -nologo -v q || exit 1
+./setup.sh || exit 1
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=$(mktemp)
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Tests.dll 2>&1 | tee "$out"
+MONO_IOMAP=all LD_PRELOAD="$PWD/bin/ptyshim.so" xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Tests.dll 2>&1 | tee "$out"
 line=$(grep -E "Tests +Total:" "$out" | tail -1)
 rm -f "$out"
 [ -n "$line" ] || { echo "0 passed, 1 failed"; exit 1; }

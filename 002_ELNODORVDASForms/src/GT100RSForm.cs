@@ -4,6 +4,7 @@ using ELNODOR.Communications;
 using ELNODOR.Data;
 using ELNODOR.UI;
 using ELNODOR.UI.Containers;
+using ELNODOR.VDAS.VdasPlus;
 
 namespace ELNODOR.VDAS.Forms
 {
@@ -542,7 +543,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl9.Field.Minimum = -1000D;
             this.tqDataControl9.Field.ParentControl = this.tqDataControl9;
             this.tqDataControl9.Field.Units = "(°C)";
-            this.tqDataControl9.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl9.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl9.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl9.Location = new System.Drawing.Point(0, 0);
             this.tqDataControl9.Name = "tqDataControl9";
@@ -566,7 +567,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl5.Field.Minimum = -1000D;
             this.tqDataControl5.Field.ParentControl = this.tqDataControl5;
             this.tqDataControl5.Field.Units = "(°C)";
-            this.tqDataControl5.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl5.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl5.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl5.Location = new System.Drawing.Point(0, 32);
             this.tqDataControl5.Name = "tqDataControl5";
@@ -590,7 +591,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl6.Field.Minimum = -1000D;
             this.tqDataControl6.Field.ParentControl = this.tqDataControl6;
             this.tqDataControl6.Field.Units = "(°C)";
-            this.tqDataControl6.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl6.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl6.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl6.Location = new System.Drawing.Point(0, 64);
             this.tqDataControl6.Name = "tqDataControl6";
@@ -614,7 +615,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl10.Field.Minimum = -1000D;
             this.tqDataControl10.Field.ParentControl = this.tqDataControl10;
             this.tqDataControl10.Field.Units = "(°C)";
-            this.tqDataControl10.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl10.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl10.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl10.Location = new System.Drawing.Point(0, 96);
             this.tqDataControl10.Name = "tqDataControl10";
@@ -638,7 +639,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl11.Field.Minimum = -1000D;
             this.tqDataControl11.Field.ParentControl = this.tqDataControl11;
             this.tqDataControl11.Field.Units = "(°C)";
-            this.tqDataControl11.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl11.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl11.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl11.Location = new System.Drawing.Point(0, 128);
             this.tqDataControl11.Name = "tqDataControl11";
@@ -702,7 +703,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl12.Field.Minimum = -1000D;
             this.tqDataControl12.Field.ParentControl = this.tqDataControl12;
             this.tqDataControl12.Field.Units = "(°C)";
-            this.tqDataControl12.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl12.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl12.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl12.Location = new System.Drawing.Point(0, 192);
             this.tqDataControl12.Name = "tqDataControl12";
@@ -726,7 +727,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl2.Field.Minimum = -1000D;
             this.tqDataControl2.Field.ParentControl = this.tqDataControl2;
             this.tqDataControl2.Field.Units = "(°C)";
-            this.tqDataControl2.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl2.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl2.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl2.Location = new System.Drawing.Point(0, 224);
             this.tqDataControl2.Name = "tqDataControl2";
@@ -797,7 +798,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl33.Field.Minimum = -2000D;
             this.tqDataControl33.Field.ParentControl = this.tqDataControl33;
             this.tqDataControl33.Field.Units = "(mbar)";
-            this.tqDataControl33.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl33.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl33.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl33.Location = new System.Drawing.Point(0, 0);
             this.tqDataControl33.Name = "tqDataControl33";
@@ -831,7 +832,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl34.Field.Minimum = -1000D;
             this.tqDataControl34.Field.ParentControl = this.tqDataControl34;
             this.tqDataControl34.Field.Units = "(mbar)";
-            this.tqDataControl34.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl34.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl34.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl34.Location = new System.Drawing.Point(0, 32);
             this.tqDataControl34.Name = "tqDataControl34";
@@ -935,7 +936,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl35.Field.Minimum = -1000D;
             this.tqDataControl35.Field.ParentControl = this.tqDataControl35;
             this.tqDataControl35.Field.Units = "(bar)";
-            this.tqDataControl35.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl35.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl35.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl35.Location = new System.Drawing.Point(0, 64);
             this.tqDataControl35.Name = "tqDataControl35";
@@ -958,7 +959,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl36.Field.Minimum = -2000D;
             this.tqDataControl36.Field.ParentControl = this.tqDataControl36;
             this.tqDataControl36.Field.Units = "(bar)";
-            this.tqDataControl36.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl36.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl36.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl36.Location = new System.Drawing.Point(0, 96);
             this.tqDataControl36.Name = "tqDataControl36";
@@ -982,7 +983,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl37.Field.Minimum = -1000D;
             this.tqDataControl37.Field.ParentControl = this.tqDataControl37;
             this.tqDataControl37.Field.Units = "(mbar)";
-            this.tqDataControl37.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl37.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl37.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl37.Location = new System.Drawing.Point(0, 128);
             this.tqDataControl37.Name = "tqDataControl37";
@@ -1006,7 +1007,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl38.Field.Minimum = -2000D;
             this.tqDataControl38.Field.ParentControl = this.tqDataControl38;
             this.tqDataControl38.Field.Units = "(mbar)";
-            this.tqDataControl38.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl38.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl38.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl38.Location = new System.Drawing.Point(0, 160);
             this.tqDataControl38.Name = "tqDataControl38";
@@ -1090,7 +1091,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl3.Field.Minimum = -1000D;
             this.tqDataControl3.Field.ParentControl = this.tqDataControl3;
             this.tqDataControl3.Field.Units = "(g/s)";
-            this.tqDataControl3.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl3.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl3.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl3.Location = new System.Drawing.Point(0, 160);
             this.tqDataControl3.Name = "tqDataControl3";
@@ -1166,7 +1167,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl15.Field.Minimum = -1000D;
             this.tqDataControl15.Field.ParentControl = this.tqDataControl15;
             this.tqDataControl15.Field.Units = "(g/s)";
-            this.tqDataControl15.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl15.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl15.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl15.Location = new System.Drawing.Point(0, 32);
             this.tqDataControl15.Name = "tqDataControl15";
@@ -1220,7 +1221,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl16.Field.Minimum = -1000D;
             this.tqDataControl16.Field.ParentControl = this.tqDataControl16;
             this.tqDataControl16.Field.Units = "(N)";
-            this.tqDataControl16.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl16.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl16.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl16.Location = new System.Drawing.Point(0, 64);
             this.tqDataControl16.Name = "tqDataControl16";
@@ -1267,7 +1268,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl17.Field.Minimum = 0D;
             this.tqDataControl17.Field.ParentControl = this.tqDataControl17;
             this.tqDataControl17.Field.Units = "(rpm)";
-            this.tqDataControl17.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl17.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl17.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl17.Location = new System.Drawing.Point(0, 0);
             this.tqDataControl17.Name = "tqDataControl17";
@@ -1289,7 +1290,7 @@ namespace ELNODOR.VDAS.Forms
             this.tqDataControl18.Field.Minimum = 65D;
             this.tqDataControl18.Field.ParentControl = this.tqDataControl18;
             this.tqDataControl18.Field.Units = "(%)";
-            this.tqDataControl18.Field.ValueProcessing = ELNODOR.Data.DataValueType.Raw_Value;
+            this.tqDataControl18.Field.ValueProcessing = ELNODOR.Data.DataValueType.LegacyGT;
             this.tqDataControl18.Field.ProcessNewData += new ELNODOR.Data.TQField.ProcessDataHandler(this.Field_ProcessNewData);
             this.tqDataControl18.Location = new System.Drawing.Point(0, 96);
             this.tqDataControl18.Name = "tqDataControl18";

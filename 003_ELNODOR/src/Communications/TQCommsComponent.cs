@@ -72,6 +72,8 @@ namespace ELNODOR.Communications
         {
             One, OnePointFive, Two
         }
+        public enum SerialBaudRate { rate9600 = 9600 }
+        public enum SerialDataBits { eight = 8 }
 
 
         #endregion
@@ -224,6 +226,11 @@ namespace ELNODOR.Communications
             // Clearing the flag here is what lets reading resume after an overrun.
             commsError = false;
              
+        }
+        public void OpenPort(int commNumber, SerialBaudRate baud, SerialDataBits dataBits, SerialParity parity,
+            SerialStopBits stopBits, bool enableRTS, bool enableDTR, bool useCtsRtsHandshaking)
+        {
+            OpenPort(commNumber, (int)baud, (int)dataBits, parity, stopBits, enableRTS, enableDTR, useCtsRtsHandshaking);
         }
         public virtual void ClosePort()
         {

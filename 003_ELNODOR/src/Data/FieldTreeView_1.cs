@@ -40,12 +40,12 @@ namespace ELNODOR.Data
 
 			public System.Drawing.Color BackgroundColor  {
 				get { return this.BackColor; }
-				set { this.BackColor = value; tqLabel.BackColor = value; }
+				set { if (BackColor != value) this.BackColor = value; tqLabel.BackColor = value; }
 			}
 
 			public System.Drawing.Color FontColor {
 				get { return this.ForeColor; }
-				set { this.ForeColor = value; tqLabel.ForeColor = value; }
+				set { if (ForeColor != value) this.ForeColor = value; tqLabel.ForeColor = value; }
 			}
 
 			/// <summary>

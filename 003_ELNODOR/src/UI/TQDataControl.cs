@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using System.Globalization;
 using System.Data;
 using ELNODOR.Data;
-using ELNODOR.Calc;
 using ZedGraph;
 using ELNODOR.VDAS.Serialization;
 
@@ -1535,6 +1534,8 @@ namespace ELNODOR.UI
           this.editControl.DataBindings.Clear();
           this.editControl.Visible = true;
           Binding textBinding = new Binding("Text", this._field.Table, this._field.ColumnName);
+          // Display only: under Mono a validating close would write the shown text back and fail.
+          textBinding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
 
           // Text fields are shown as they are. Other fields go through DoubleToString formatting.
           if (!(this._field is TQTextField))

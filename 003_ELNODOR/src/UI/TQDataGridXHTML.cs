@@ -7,13 +7,9 @@ using System.Data;
 using ZedGraph;
 
 using Gobicode.Win;
-using Gobicode.Win.Gradient;
 using ELNODOR.Data;
-using ELNODOR.VDAS.UI;
 using ELNODOR.VDAS.Serialization;
 using System.Drawing.Drawing2D;
-using ELNODOR.Configuration;
-using ELNODOR.UI.Controls;
 
 namespace ELNODOR.UI
 {

@@ -4,14 +4,15 @@ namespace ELNODOR.UI
     /// <summary>
     /// Splitter that draws through an off-screen buffer to cut flicker while dragging.
     /// </summary>
-    public class TQDoubleBufferedSplitter : Splitter
+    public class TQSplitter : Splitter
     {
-        public TQDoubleBufferedSplitter()
+        public TQSplitter()
             : base()
         {
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.UserPaint, true);
+            this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
         }
         
     }

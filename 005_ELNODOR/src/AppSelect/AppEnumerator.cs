@@ -12,9 +12,6 @@ using ELNODOR.VDAS.Forms;
 
 using AppSelect;
 
-using OOPort;
-using MPort;
-
 namespace AppSelect
 {	
 	/// <summary>
@@ -103,8 +100,7 @@ namespace AppSelect
 					int i;
 					for( i=0; i<formList.Count; i++ )
 					{
-						formRef = (VDASFormReference)formList[i];
-						if (string.Compare( Path.GetFileName( formRef.FileNameDll ), appId, true ) == 0) break;
+						if (string.Compare( Path.GetFileName( ((VDASFormReference)formList[i]).FileNameDll ), appId, true ) == 0) break;
 					}
 					if (i < formList.Count)
 					{
@@ -208,6 +204,7 @@ namespace AppSelect
 						formRef = (VDASFormReference)formList[i];
 
 						bool writeToProject = true;
+						currentActiveForm = holdForm;	// the dialog is no longer the active form; a switch below replaces it
 						if (currentApplication == null)
 						{
 							this.formRef = formRef;
@@ -456,9 +453,11 @@ namespace AppSelect
 
 			// Metadata COM objects are released explicitly so the file handles do not wait for
 			// finalisation.
+#if !__MonoCS__
 			Marshal.ReleaseComObject( import );
 			Marshal.ReleaseComObject( obj );
 			Marshal.ReleaseComObject( disp );
+#endif
 
 			import = null;
 			obj = null;

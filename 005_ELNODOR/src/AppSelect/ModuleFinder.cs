@@ -9,9 +9,6 @@ using ELNODOR.VDAS.Forms;
 
 using AppSelect;
 
-using OOPort;
-using MPort;
-
 namespace AppSelect
 {
 	/// <summary>

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
-using External;
 using System.Data;
 using ELNODOR.Data;
 using VbPowerPack;
@@ -125,10 +124,12 @@ namespace ELNODOR.UI.Containers
             base.OnSizeChanged(e);
             // The horizontal scroll bar is hidden through user32 on every resize, only outside the
             // designer and Visual Studio.
+#if !__MonoCS__
             if (this.DesignMode == false && IDEHelper.RunningInVS == false)
             {
                 ShowScrollBar(this.Handle, SB_HORZ, false);
             }
+#endif
         }
         private bool reduceSize = false;
 

@@ -638,7 +638,7 @@ namespace ELNODOR.VDAS.Forms
                 timeField.DecimalPlaces = this.timeDP;
                 if (this.dataSource.ChartXField == null)
                 {
-                    this.dataSource.AssignFieldToChart(timeField, TQDataSource.ChartAxis.XAxis, false, true);
+                    this.dataSource.AssignFieldToChart(timeField, TQDataSource.ChartAxis.xAxis, false, true);
                 }
 
                 this.led1.InvalidateBackground();

@@ -1,0 +1,19 @@
+#!/bin/bash
+# Installs what is missing (Debian packages), starts the print service with its PDF printer (the
+# printer's stand-in: printing writes PDF files to ~/PDF), builds every project into bin/ and the
+# serial-line shim bin/ptyshim.so (stubs/rig/ptyshim.c).
+cd "$(dirname "$0")"
+need=""
+for p in mono-complete xvfb xauth cups cups-pdf cups-client gcc python3; do
+	dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
+done
+if [ -n "$need" ]; then
+	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null || exit 1
+fi
+if ! lpstat -d 2>/dev/null | grep -q PDF; then
+	pgrep -x cupsd >/dev/null || /usr/sbin/cupsd
+	sleep 1
+	lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd && lpadmin -d PDF || exit 1
+fi
+dotnet build ELNODOR.slnx -nologo -v q || exit 1
+gcc -shared -fPIC -o bin/ptyshim.so stubs/rig/ptyshim.c -ldl || exit 1
