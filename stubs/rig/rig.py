@@ -8,10 +8,13 @@ it sends from a readings file: a header line naming the channels, then one line 
 it loops over the file.
   GT100RS: "Ready.." at start; ':' after '3'; the version bytes after "4g"; reads the
   configuration commands; after "4c" a 'K' and 64 data bytes about every 100 ms; "4d" stops.
+  A unit reset (signal USR1) stops sampling and repeats "Ready.." every 20 ms until '3'
+  (the program looks for it once more than 200 bytes wait). Na is given in % open.
   Hub: "TAGHUB" and the version after the first space, then every 100 ms a "TAGDEV" block for
-  the device and the instance of each reading, ended by "TAGDOG".
+  the device and the instance of each reading, ended by "TAGDOG"; after a second without a
+  space from the program it stops and waits for the next first space.
 """
-import argparse, csv, os, select, sys, time, tty
+import argparse, csv, os, select, signal, sys, time, tty
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 # GT100RS frame: channel -> (byte offset, multiplier); 16-bit signed, low byte first, volts x 3276.8.
@@ -34,7 +37,10 @@ def gt_frame(reading):
     frame = bytearray(64)
     for name, (offset, mult) in GT_CHANNELS.items():
         if name in reading:
-            code = max(-32768, min(32767, round(float(reading[name]) / mult * 3276.8)))
+            value = float(reading[name])
+            if name == "Na":  # the program shows (volts + 33) / 40 x 100 % open
+                value = value * 0.4 - 33
+            code = max(-32768, min(32767, round(value / mult * 3276.8)))
             for nudge in (0, 1, -1):
                 lo, hi = (code + nudge) & 0xFF, ((code + nudge) >> 8) & 0xFF
                 if 0x4B not in (lo, hi):  # a 'K' inside a frame would be taken for the next one
@@ -48,7 +54,7 @@ def hub_block(reading, device):
     for name, (offset, mult) in HUB_CHANNELS.items():
         if name in reading:
             value = float(reading[name])
-            code = min(0x7FFF, round(abs(value) / mult)) | (0x8000 if value < 0 else 0)
+            code = min(0x7FFE, round(abs(value) / mult)) | (0x8000 if value < 0 else 0)  # 0x7FFF: over range
             payload[offset], payload[offset + 1] = code >> 8, code & 0xFF
     instance = int(reading["instance"])
     header = bytes([0, device & 0xFF, ((device & 0x100) >> 1) | (instance & 0x0F)])
@@ -74,14 +80,26 @@ def main():
     os.symlink(os.ttyname(slave), link)
     print("rig: %s -> %s" % (link, os.ttyname(slave)), flush=True)
 
-    sending, index, pending, next_send = False, 0, b"", 0.0
+    sending, index, pending, next_send, last_rx, resetting = False, 0, b"", 0.0, 0.0, False
     if not a.hub:
         os.write(master, b"Ready..")
+
+    def reset(*_):
+        nonlocal sending, resetting
+        sending, resetting = False, True
+    signal.signal(signal.SIGUSR1, reset)
+    signal.signal(signal.SIGTERM, lambda *_: sys.exit())  # so that the link is removed
     try:
         while True:
             ready, _, _ = select.select([master], [], [], 0.02)
+            now = time.monotonic()
             if ready:
                 pending += os.read(master, 1024)
+                last_rx = now
+            elif a.hub and sending and now - last_rx > 1:
+                sending = False
+            if resetting:
+                os.write(master, b"Ready..")
             while pending:
                 c = pending[0]
                 if a.hub:
@@ -91,7 +109,7 @@ def main():
                         sending = True
                     continue
                 if c == ord("3"):
-                    pending = pending[1:]
+                    pending, resetting = pending[1:], False
                     os.write(master, b":")
                 elif c == ord("4"):
                     if len(pending) < 2:
@@ -109,7 +127,6 @@ def main():
                         sending = False
                 else:
                     pending = pending[1:]
-            now = time.monotonic()
             if sending and now >= next_send:
                 reading = readings[index % len(readings)]
                 os.write(master, hub_block(reading, a.device) if a.hub else gt_frame(reading))

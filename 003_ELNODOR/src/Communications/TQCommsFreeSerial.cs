@@ -11,6 +11,10 @@ namespace ELNODOR.Communications
         public TQCommsFreeSerial()
             :base()
         {
+#if __MonoCS__
+            pollTimer.Interval = 20;
+            pollTimer.Tick += delegate { if (IsConnected()) ReadData(); };
+#endif
         }
 
         #endregion Constructors
@@ -158,7 +162,10 @@ namespace ELNODOR.Communications
             }
             // Open the com port and wait for incoming data
             serialObj.Open();
-            
+#if __MonoCS__
+            // OpenPort is called on the SyncObject's thread, so the timer ticks there.
+            pollTimer.Start();
+#endif
         }
 
         public override void ClosePort()
@@ -166,6 +173,9 @@ namespace ELNODOR.Communications
             // Close port AND Deallocate resources
             if (serialObj != null)
             {
+#if __MonoCS__
+                pollTimer.Stop();
+#endif
                 // RTS and DTR are lowered while the port is still open, and 10 ms pass before
                 // Close.
                 if ((serialObj != null) && (serialObj.IsOpen))
@@ -300,5 +310,9 @@ namespace ELNODOR.Communications
         // Private fields for component properties
         private Control syncObj;
         SerialPort serialObj;
+#if __MonoCS__
+        // Mono never raises SerialPort.DataReceived, so while the port is open ReadData is polled.
+        private Timer pollTimer = new Timer();
+#endif
     }
 }

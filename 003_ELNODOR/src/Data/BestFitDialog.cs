@@ -315,7 +315,6 @@ namespace ELNODOR.Data
             this.polyUpDown.Name = "polyUpDown";
             this.polyUpDown.Size = new System.Drawing.Size(48, 22);
             this.polyUpDown.TabIndex = 50;
-            this.polyUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.polyUpDown.Value = new decimal(new int[] {
             2,
             0,
@@ -347,7 +346,6 @@ namespace ELNODOR.Data
             this.exponentUpDown.Name = "exponentUpDown";
             this.exponentUpDown.Size = new System.Drawing.Size(72, 22);
             this.exponentUpDown.TabIndex = 51;
-            this.exponentUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // label1
             // 
@@ -559,10 +557,9 @@ namespace ELNODOR.Data
                         dashPen.Dispose();
                     }
                 }
-                // Sets an empty clip afterwards so later drawing with this Graphics is not limited
+                // Resets the clip afterwards so later drawing with this Graphics is not limited
                 // to the symbol column.
-                textClip = new RectangleF(0, 0, 0, 0);
-                e.Graphics.SetClip(textClip);
+                e.Graphics.ResetClip();
             }
             finally
             {

@@ -133,6 +133,7 @@ namespace ELNODOR.Data
 			chart.GraphPane.Margin.Bottom = 20;
 
 			toolStripComboBox1.ComboBox.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+			toolStripDrawZoomRadio1.RadioBox.ZoomChanged += new EventHandler(radioZoom_Click);
 		}
 
 		public TQChart Chart
@@ -507,6 +508,9 @@ namespace ELNODOR.Data
 				return;
 			}
 
+			// Mono's print dialog and preview each wrap the document's controller and leave it
+			// there, so a later print or preview would go to the other one's output.
+			printDocument1.PrintController = new StandardPrintController();
 			if (printDialog1.ShowDialog() == DialogResult.OK)
 			{
 				printDocument1.Print();
@@ -571,6 +575,7 @@ namespace ELNODOR.Data
 			{
 				previewDialog.Icon = this.Icon;
 				previewDialog.Document = printDocument1;
+				printDocument1.PrintController = new StandardPrintController();
 
 				previewDialog.ShowDialog();
 			}
@@ -766,7 +771,8 @@ namespace ELNODOR.Data
 			finally
 			{
 				ignoreIndexChange = false;
-				this.Text = "Chart - " + dataSource.ActiveSeries.SeriesName;
+				if (dataSource != null)
+					this.Text = "Chart - " + dataSource.ActiveSeries.SeriesName;
 			}
 		}
 

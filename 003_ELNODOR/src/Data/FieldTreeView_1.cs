@@ -604,7 +604,7 @@ namespace ELNODOR.Data
 		public int CompareTo(object obj)
 		{
 			NumberText f = obj as NumberText;
-			if (obj != null ) {
+			if (f != null ) {
 				return this.number.CompareTo(f.number);
 			} else
 				return -999;

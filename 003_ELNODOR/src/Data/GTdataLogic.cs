@@ -190,7 +190,7 @@ namespace ELNODOR.Data
 						newChars += inBuffer.Length;
 					}
 
-					i = 0;
+					i = -1;
 
 					dataSrc.NewData( buff, 1, (short)0, (short)0 );
 				}

@@ -3,10 +3,12 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
+using MathNet.Numerics;
 using ZedGraph;
 
 namespace ELNODOR.Data
@@ -55,7 +57,7 @@ namespace ELNODOR.Data
             timeTable.Rows.Clear();
             timeField.ColumnName = "RelativeTime";
             timeField.Caption = "Relative Time";
-            timeField.Units = "s";
+            timeField.Units = "(s)";
             timeTable.Columns.Add(timeField);
             // TimeTable is the first table, so DataSeries.RowCount counts the stored readings.
             storageDataSet.Tables.Add(timeTable);
@@ -271,6 +273,7 @@ namespace ELNODOR.Data
                 if (Icon != null)
                     chartForm.Icon = Icon;
                 chartForm.FormClosed += delegate { chartForm = null; };
+                chartForm.BestFit += chartForm_BestFit;
                 chartForm.PopulateComboBox(true);
             }
             if (chartForm != null && axis != ChartAxis.xAxis)
@@ -338,7 +341,7 @@ namespace ELNODOR.Data
                         continue;
                     DataGridViewTextBoxColumn col = new DataGridViewTextBoxColumn();
                     col.DataPropertyName = f.ColumnName;
-                    col.HeaderText = PlainText(f.Caption) + (f.Units.Trim().Length > 0 ? " (" + PlainText(f.Units) + ")" : "");
+                    col.HeaderText = PlainText(AxisTitle(f));
                     if (f.DataType == typeof(double))
                         col.DefaultCellStyle.Format = "F" + f.DecimalPlaces;
                     grid.Columns.Add(col);
@@ -359,7 +362,77 @@ namespace ELNODOR.Data
 
         private static string AxisTitle(TQField f)
         {
-            return f.Units.Trim().Length > 0 ? f.Caption + " (" + f.Units + ")" : f.Caption;
+            return (f.Caption + " " + f.Units).Trim();
+        }
+
+        /// <summary>
+        /// The chart's "Best Fit Line": fits the curve chosen in BestFitDialog and adds the fit.
+        /// </summary>
+        private void chartForm_BestFit(object sender, EventArgs e)
+        {
+            using (BestFitDialog d = new BestFitDialog(chartForm.Chart, this))
+            {
+                d.Icon = Icon;
+                if (d.ShowDialog(chartForm) == DialogResult.OK)
+                    AddBestFit(chartForm.Chart, d.SelectedCurve, d.BestFitType, d.PolyOrder, (double)d.ExponentialHorizontalAsym);
+            }
+        }
+
+        /// <summary>
+        /// Adds to the chart, on the curve's axis, the least-squares fit of the curve's points over
+        /// their x range: a straight line y = m.x + c, a polynomial y = c0 + c1.x + ... + ck.x^k, or
+        /// y = a + b.e^(c.x) for the asymptote a, from the straight line through ln|y - a|; b is
+        /// negative (InvertedExponential) when the points lie below a. The fit's Tag is the curve,
+        /// and its label the equation.
+        /// </summary>
+        private static void AddBestFit(TQChart chart, TQLineItem curve, BestFitTypes type, int order, double a)
+        {
+            PointPair[] pts = Enumerable.Range(0, curve.Points.Count).Select(i => curve.Points[i]).Where(p => !p.IsInvalid).ToArray();
+            double[] xs = pts.Select(p => p.X).ToArray(), ys = pts.Select(p => p.Y).ToArray();
+            Func<double, double> f;
+            string label;
+            if (type == BestFitTypes.Straight || type == BestFitTypes.Polynomial)
+            {
+                double[] c = Fit.Polynomial(xs, ys, order);
+                f = x => Polynomial.Evaluate(x, c);
+                if (order == 1)
+                    label = "y = " + curve.ScientificToHTML(c[1]) + ".x" + Term(curve, c[0], "");
+                else
+                {
+                    label = "y = " + curve.ScientificToHTML(c[0]);
+                    for (int k = 1; k < c.Length; k++)
+                        label += Term(curve, c[k], k == 1 ? ".x" : ".x<sup>" + k + "</sup>");
+                }
+            }
+            else
+            {
+                if (ys[0] < a)
+                    type = BestFitTypes.InvertedExponential;
+                double sign = type == BestFitTypes.InvertedExponential ? -1 : 1;
+                var line = Fit.Line(xs, ys.Select(y => Math.Log(sign * (y - a))).ToArray());
+                double b = sign * Math.Exp(line.A), c = line.B;
+                f = x => a + b * Math.Exp(c * x);
+                label = "y = " + curve.ScientificToHTML(a) + Term(curve, b, ".e<sup>" + curve.ScientificToHTML(c) + "x</sup>");
+            }
+            PointPairList fitted = new PointPairList();
+            double x0 = xs.Min(), x1 = xs.Max();
+            for (int i = 0; i <= 100; i++)
+            {
+                double x = x0 + (x1 - x0) * i / 100;
+                fitted.Add(x, f(x));
+            }
+            TQLineItem fit = new TQLineItem(chart.Font, label, fitted, curve.Color, SymbolType.None);
+            fit.Tag = curve;
+            fit.IsY2Axis = curve.IsY2Axis;
+            fit.Line.Style = System.Drawing.Drawing2D.DashStyle.Dash;
+            chart.GraphPane.CurveList.Add(fit);
+            chart.AxisChange();
+            chart.Invalidate();
+        }
+
+        private static string Term(TQLineItem curve, double v, string x)
+        {
+            return (v < 0 ? " - " : " + ") + curve.ScientificToHTML(Math.Abs(v)) + x;
         }
 
         private void RemoveFromChart(TQField field)

@@ -1327,7 +1327,7 @@ namespace ELNODOR.Data
 			// DBNull values can not be checked, convert them to 0
  			if(cevent.Value.Equals(DBNull.Value))
 			{
-				cevent.Value = 0;
+				cevent.Value = 0d;
 				return;
 			}
 			try
@@ -1342,7 +1342,7 @@ namespace ELNODOR.Data
 			}
 			catch
 			{
-				cevent.Value = 0;
+				cevent.Value = 0d;
 			}
 		}
 

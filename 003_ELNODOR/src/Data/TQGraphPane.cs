@@ -41,7 +41,7 @@ namespace ELNODOR.Data
 				if (curves.Count == 0)
 					return;
 				float key = 2 * Legend.FontSpec.GetHeight(sf), w = 0, h = 0;
-				List<Size> sizes = curves.ConvertAll(c => Html(g, l, c.Label.Text, LabelFont(c, sf), Color.Black, 0, 0, 0, 0, false));
+				List<SizeF> sizes = curves.ConvertAll(c => Html(g, l, c.Label.Text, LabelFont(c, sf), Color.Black, 0, 0, 0, 0, false));
 				sizes.ForEach(s => { w = Math.Max(w, s.Width); h += s.Height; });
 				RectangleF box = new RectangleF(r.Left + pad, top + pad, key + 4 * pad + w, h + 2 * pad);
 				Legend.Fill.Draw(g, box);
@@ -64,19 +64,32 @@ namespace ELNODOR.Data
 		/// <summary>
 		/// Measures (and draws if asked) HTML text at (x, y), moved left and up by the fractions
 		/// ax and ay of its size. Empty text has no size. The text may draw a little wider than
-		/// measured, so it gets some room to spare.
+		/// measured, so it gets some room to spare. The label lays out in pixels at 96 dpi; a
+		/// Graphics of another resolution is a printer page in hundredths of an inch, so there the
+		/// text is drawn on a bitmap that is scaled onto the page.
 		/// </summary>
-		private static Size Html(Graphics g, HTMLLabel l, string text, Font font, Color color, float x, float y, float ax, float ay, bool draw)
+		private static SizeF Html(Graphics g, HTMLLabel l, string text, Font font, Color color, float x, float y, float ax, float ay, bool draw)
 		{
 			if (string.IsNullOrEmpty(text))
-				return Size.Empty;
+				return SizeF.Empty;
 			l.Font = font;
 			l.ForeColor = color;
 			l.Text = text;
 			Size s = l.GetRenderSize(int.MaxValue);
-			if (draw)
-				l.RenderTo(g, new Rectangle((int)(x - ax * s.Width), (int)(y - ay * s.Height), s.Width + s.Height / 2, s.Height));
-			return s;
+			float k = g.DpiY == 96 ? 1 : 100f / 96;
+			Rectangle r = new Rectangle(0, 0, s.Width + s.Height / 2, s.Height);
+			x -= ax * s.Width * k;
+			y -= ay * s.Height * k;
+			if (draw && k == 1)
+				l.RenderTo(g, new Rectangle((int)x, (int)y, r.Width, r.Height));
+			else if (draw)
+				using (Bitmap b = new Bitmap(r.Width, r.Height))
+				{
+					using (Graphics bg = Graphics.FromImage(b))
+						l.RenderTo(bg, r);
+					g.DrawImage(b, x, y, r.Width * k, r.Height * k);
+				}
+			return new SizeF(s.Width * k, s.Height * k);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace ELNODOR.Data
         /// The options dialog while it tests a port; null otherwise.
         /// </summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public CommsOptionsDialogBase OptionsFormDialog { get; set; }
+        public CommsOptionsDialog OptionsFormDialog { get; set; }
 
         public TQCommsComponent CommsComponent
         {

@@ -211,7 +211,9 @@ namespace AppSelect
 						}
 						else if (currentApplication != null && formRef.FormType != currentApplication.GetType( ).ToString( ))
 						{
-							currentApplication.Enabled = false;
+#if !__MonoCS__
+							currentApplication.Enabled = false;	// Mono refuses to close a disabled form
+#endif
 							if (!ELNODOR.UI.IDEHelper.DesignTime && !ELNODOR.UI.IDEHelper.RunningInVS)
 							{
 								Cursor.Current = Cursors.WaitCursor;

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -19,9 +20,26 @@ namespace ELNODOR.UI.Chart
             radioDraw.Bounds = new Rectangle(2, 0, 60, 24);
             radioZoom.Bounds = new Rectangle(64, 0, 60, 24);
             radioZoom.Checked = true;
+            radioZoom.CheckedChanged += delegate { ZoomChanged?.Invoke(this, EventArgs.Empty); };
             Controls.Add(radioDraw);
             Controls.Add(radioZoom);
             Size = new Size(126, 24);
+        }
+
+        /// <summary>
+        /// Raised when the choice switches between Draw and Zoom.
+        /// </summary>
+        public event EventHandler ZoomChanged;
+
+        /// <summary>
+        /// The toolbar host places this control: the form's font scaling (Mono scales the hosted
+        /// control as a child of the tool strip) may size it but must not move it.
+        /// </summary>
+        protected override void ScaleCore(float dx, float dy)
+        {
+            Size = new Size((int)(Width * dx), (int)(Height * dy));
+            foreach (Control c in Controls)
+                c.Scale(dx, dy);
         }
 
         public bool Zoom

@@ -17,12 +17,21 @@ namespace ELNODOR.VDAS.VdasPlus
 
         public static void SuspendDrawing(Control parent)
         {
+#if __MonoCS__
+            // No user32 under Mono: layout is suspended instead.
+            parent.SuspendLayout();
+#else
             SendMessage(parent.Handle, WM_SETREDRAW, false, 0);
+#endif
         }
 
         public static void ResumeDrawing(Control parent)
         {
+#if __MonoCS__
+            parent.ResumeLayout();
+#else
             SendMessage(parent.Handle, WM_SETREDRAW, true, 0);
+#endif
             // With redraw re-enabled, the window does not repaint invalidated regions on its own,
             // so Refresh forces a full repaint.
             parent.Refresh();

@@ -312,7 +312,7 @@ namespace ELNODOR.VDAS.VdasPlus {
             } else {
                 tp = null;
                 foreach (TraceParams t in traces) {
-                    if ((y >= t.ValueStrTopPos) && (y <= (t.ValueStrTopPos + lineHeight))) {
+                    if ((t.ValueStrTopPos != -1) && (y >= t.ValueStrTopPos) && (y <= (t.ValueStrTopPos + lineHeight))) {
                         tp = t;
                         break;
                     }

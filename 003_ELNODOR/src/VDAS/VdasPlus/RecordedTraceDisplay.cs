@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using ZedGraph;
+using ELNODOR.Data;
 
 namespace ELNODOR.VDAS.VdasPlus
 {
@@ -56,17 +57,17 @@ namespace ELNODOR.VDAS.VdasPlus
 				// give x 0 to 1.5, which becomes the axis maximum.
 				for (int i=TQDataSource.TRACE_TABLE_EXTRA_COLS; i < numPoints; i++)
 				{
-					// populate dataset of x-values spreaded on interval
-					if (i != TQDataSource.TRACE_TABLE_EXTRA_COLS)
-					{	  
-						maxPoint += interval;
-					}
-
 					// The first DBNull column ends the trace.
 					if (thisRow[i] is System.DBNull)
 					{
 						numPoints = i;
 						break;
+					}
+
+					// populate dataset of x-values spreaded on interval
+					if (i != TQDataSource.TRACE_TABLE_EXTRA_COLS)
+					{	  
+						maxPoint += interval;
 					}
 
 					testY = (double)thisRow[i];
@@ -147,7 +148,7 @@ namespace ELNODOR.VDAS.VdasPlus
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.chart = new ELNODOR.VDAS.VdasPlus.TQChart();
+			this.chart = new TQChart();
 			this.SuspendLayout();
 				this.chart.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.chart.IsAutoScrollRange = true;

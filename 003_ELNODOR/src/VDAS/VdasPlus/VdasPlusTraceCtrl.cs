@@ -36,8 +36,8 @@ namespace ELNODOR.VDAS.VdasPlus
 
         public VdasPlusTraceCtrl(Font f)
         {
-            Font = f;
             this.InitializeComponent();
+            Font = f;
             toolStripEx1.Font = f;
 
             ToolStripDropDownMenu menu = (ToolStripDropDownMenu)toolStripDropDownAdd.DropDown;
@@ -229,6 +229,7 @@ namespace ELNODOR.VDAS.VdasPlus
                 // plus padding.
                 this.processingPopup.Size = new System.Drawing.Size(host.Width+2*processingPopup.Padding.Left, host.Height + processingPopup.Padding.Vertical);
                 this.processingPopup.Opened += ProcessingPopup_Opened;
+                this.processingPopup.Closing += menuProcessing_Closing;
             }
             if (processingPopup != null)
             {
@@ -338,7 +339,7 @@ namespace ELNODOR.VDAS.VdasPlus
                     // auto-size is turned off.
                     menu.Size = new System.Drawing.Size(this.propertiesDlg.Width + 16, this.propertiesDlg.Height + 3);
                 }
-                this.DownButtonName.DropDown.Show();
+                this.DownButtonName.ShowDropDown();
             }
         }
 
@@ -971,7 +972,7 @@ namespace ELNODOR.VDAS.VdasPlus
             // Clicking here selects the opposite channel as the trigger source, starting on the
             // rising edge. Clicking again while that source is active flips the edge between
             // rising and falling.
-            if (ch.ChannelInput == Channel.VdasPlusInput.Ch2)
+            if (ch.ChannelInput == Channel.VdasPlusInput.CHANNEL_B)
             {
                 if (p.Trigger.TriggerSrc == Trigger.TriggerSource.Channel1)
                 {
@@ -1037,11 +1038,15 @@ namespace ELNODOR.VDAS.VdasPlus
             {
                 components.Dispose();
             }
-            // The popup is not owned by the components container, so it has to be disposed of
-            // here.
+            // The popups are not owned by the components container, so they have to be disposed of
+            // here with their hosted dialogs (Mono disposes neither an item's drop-down with the item
+            // nor, without failing, a hosted dialog from a finalizer).
+            if (disposing)
+            {
+                this.DownButtonName.DropDown.Dispose();
+            }
             if (disposing && processingPopup != null)
             {
-                this.processingPopup.Items.Clear();
                 this.processingPopup.Dispose();
                 this.processingPopup = null;
             }
@@ -1070,8 +1075,8 @@ namespace ELNODOR.VDAS.VdasPlus
             addADerivedTraceToolStripMenuItem = new ToolStripMenuItem();
             add2ndDerivativeToolStripMenuItem = new ToolStripMenuItem();
             buttonCustom = new ToolStripDropDownButton();
-            toolStripLabelY = new ELNODOR.UI.VdasPlusGraph.ToolStripLabelNew();
-            labelDelta = new ELNODOR.UI.VdasPlusGraph.ToolStripLabelNew();
+            toolStripLabelY = new VdasPlusGraph.ToolStripLabelNew();
+            labelDelta = new VdasPlusGraph.ToolStripLabelNew();
             toolStripEx1.SuspendLayout();
             SuspendLayout();
             // 
@@ -1277,6 +1282,7 @@ namespace ELNODOR.VDAS.VdasPlus
             buttonCustom.Size = new Size(29, 23);
             buttonCustom.Text = "toolStripDropDownButton1";
             buttonCustom.Visible = false;
+            buttonCustom.Click += this.buttonCustom_Click;
             buttonCustom.DropDownClosed += this.DropDownClosed;
             buttonCustom.DropDownOpening += this.DropDownOpening;
             // 
@@ -1326,7 +1332,7 @@ namespace ELNODOR.VDAS.VdasPlus
         private ToolStripButton toolStripButtonRemove;
         private ToolStripButton toolStripButtonVisible;
         private ToolStripButton toolStripButtonShift;
-        private ELNODOR.UI.VdasPlusGraph.ToolStripLabelNew toolStripLabelY;
+        private VdasPlusGraph.ToolStripLabelNew toolStripLabelY;
         private ToolStripDropDownButton toolStripComboBoxUnits;
         private ToolStripDropDownButton toolStripDropDownAdd;
         private ToolStripMenuItem addAReferenceTraceToolStripMenuItem;
@@ -1335,7 +1341,7 @@ namespace ELNODOR.VDAS.VdasPlus
         private ToolStripDropDownButton DownButtonName;
         private ToolStripDropDownButton DropDownButtonProcessing;
         private ToolStripMenuItem add2ndDerivativeToolStripMenuItem;
-        private ELNODOR.UI.VdasPlusGraph.ToolStripLabelNew labelDelta;
+        private VdasPlusGraph.ToolStripLabelNew labelDelta;
         private ToolStripDropDownButton toolStripDropDownButton2;
         private ToolStripMenuItem toolStripMenuItemZeroAndScale;
         private ToolStripMenuItem toolStripMenuItemShiftAndScale;

@@ -119,7 +119,7 @@ namespace ELNODOR.VDAS.VdasPlus
             TraceParams traceParams = null;
 
             // need to recreate the contained object.
-            if (TraceType == TraceType.Native)
+            if (TraceType == TraceType.Channel)
             {
                 TraceParams parentTrace = null;
                 if (ChannelInput == Channel.VdasPlusInput.CHANNEL_A)
@@ -164,11 +164,11 @@ namespace ELNODOR.VDAS.VdasPlus
                 {
                     case 1:
                         newTraceType = VdasPlusTraceCtrl.NewTraceType.Derivative_1st;
-                        method = PostProcessParams.ProcessMethod.FD;
+                        method = PostProcessParams.ProcessMethod.Derivative;
                         break;
                     case 2:
                         newTraceType = VdasPlusTraceCtrl.NewTraceType.Derivative_2nd;
-                        method = PostProcessParams.ProcessMethod.FD;
+                        method = PostProcessParams.ProcessMethod.Derivative;
                         break;
                     default:
                         newTraceType = VdasPlusTraceCtrl.NewTraceType.Smooth;

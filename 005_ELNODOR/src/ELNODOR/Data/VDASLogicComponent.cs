@@ -75,7 +75,7 @@ namespace ELNODOR.Data
 		{
 			ResetData( );
 
-			int portID = int.Parse( comms.ComPort.Substring( 3, 1 ), CultureInfo.InvariantCulture );
+			int portID = int.Parse( comms.ComPort.Substring( 3 ), CultureInfo.InvariantCulture );
 			comms.OpenPort( portID, 19200, 8, TQCommsComponent.SerialParity.None, TQCommsComponent.SerialStopBits.One, false, false, false );
 
 			comms.WriteCharToPort( ' ' );

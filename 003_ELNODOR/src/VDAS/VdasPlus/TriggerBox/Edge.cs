@@ -1,0 +1,4 @@
+namespace ELNODOR.TriggerBox
+{
+    public enum Edge { Rising, Falling }
+}

@@ -1,0 +1,4 @@
+using Xunit;
+
+// The tests create Windows Forms controls, which must not run on several threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
