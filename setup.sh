@@ -4,7 +4,7 @@
 # serial-line shim bin/ptyshim.so (stubs/rig/ptyshim.c).
 cd "$(dirname "$0")"
 need=""
-for p in mono-complete xvfb xauth cups cups-pdf cups-client gcc python3 xdotool; do
+for p in mono-complete xvfb xauth cups printer-driver-cups-pdf cups-client gcc python3 xdotool; do
 	dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
 done
 if [ -n "$need" ]; then

@@ -514,7 +514,7 @@ namespace ELNODOR.VDAS.Forms
 			// 
 			this.tqAnimatedStopWatch1.Animating = true;
 			this.tqAnimatedStopWatch1.BackColor = System.Drawing.Color.Transparent;
-			this.tqAnimatedStopWatch1.CenterPt = ((System.Drawing.PointF)(resources.GetObject("tqAnimatedStopWatch1.CenterPt")));
+			this.tqAnimatedStopWatch1.CenterPt = new System.Drawing.PointF(14F, 20F);
 			this.tqAnimatedStopWatch1.Location = new System.Drawing.Point(0, 0);
 			this.tqAnimatedStopWatch1.Name = "tqAnimatedStopWatch1";
 			this.tqAnimatedStopWatch1.Size = new System.Drawing.Size(26, 32);
