@@ -10,10 +10,12 @@ done
 if [ -n "$need" ]; then
 	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null || exit 1
 fi
+if ! lpstat -r 2>/dev/null | grep -q "is running"; then
+	/usr/sbin/cupsd
+	for i in $(seq 20); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.5; done
+fi
 if ! lpstat -d 2>/dev/null | grep -q PDF; then
-	pgrep -x cupsd >/dev/null || /usr/sbin/cupsd
-	sleep 1
-	lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd && lpadmin -d PDF || exit 1
+	lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null && lpadmin -d PDF || exit 1
 fi
 dotnet build ELNODOR.slnx -nologo -v q || exit 1
 gcc -shared -fPIC -o bin/ptyshim.so stubs/rig/ptyshim.c -ldl || exit 1
