@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using ELNODOR.Data;
 using ELNODOR.UI.Chart;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -61,8 +62,6 @@ namespace Tests
         }
 
         static TQChart Chart(Form form) => Get<TQChart>(form, "chart");
-
-        static T Get<T>(object o, string field) => (T)o.GetType().GetField(field, Any).GetValue(o);
 
         static Exception failure;
 

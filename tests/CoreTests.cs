@@ -14,6 +14,7 @@ using ELNODOR.Data;
 using ELNODOR.UI;
 using ELNODOR.UI.Containers;
 using Xunit;
+using static Tests.Ui;
 using ZedGraph;
 
 namespace Tests
@@ -103,9 +104,6 @@ namespace Tests
             }
             return frame;
         }
-
-        // The control and all controls inside it.
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
         TQDataControl AddUserField()
         {

@@ -13,6 +13,7 @@ using ELNODOR.UI;
 using ELNODOR.UI.Containers;
 using ELNODOR.VDAS.Forms;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -60,29 +61,6 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        private static bool PumpUntil(Func<bool> done, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!done())
-            {
-                if (DateTime.Now > end)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-            return true;
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-        }
-
-        private static T Get<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         private static void Menu(Form form, string text)
         {
             form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Text == text).PerformClick();
@@ -99,9 +77,7 @@ namespace Tests
         [Fact]
         public void TimedCaptureRecordsFiveReadingsAtOneSecondIntoANewSeriesEachStart()
         {
-            string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/rig/rig.py"));
-            rig = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --dir \"" + dir + "\" --port 1") { UseShellExecute = false, RedirectStandardOutput = true });
-            rig.StandardOutput.ReadLine();
+            rig = StartRig(dir, 1, "");
             // Closed by Dispose, which stops communication before the rig ends.
             GT100RSForm form = Open();
             TQDataSource source = Get<TQDataSource>(form, "tqDataSource1");

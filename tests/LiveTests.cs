@@ -13,6 +13,7 @@ using ELNODOR.UI;
 using ELNODOR.UI.Containers;
 using ELNODOR.VDAS.Forms;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -53,36 +54,12 @@ namespace Tests
         /// </summary>
         private void StartRig(int port, string args, params string[] readings)
         {
-            string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/rig/rig.py"));
             if (readings.Length > 0)
             {
                 File.WriteAllLines(Path.Combine(dir, "readings.csv"), readings);
                 args += " --readings readings.csv";
             }
-            rig = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --dir \"" + dir + "\" --port " + port + " " + args)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            rig.StandardOutput.ReadLine();
-        }
-
-        private static bool PumpUntil(Func<bool> done, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!done())
-            {
-                if (DateTime.Now > end)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-            return true;
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+            rig = Ui.StartRig(dir, port, args);
         }
 
         private static TQField Field(Control parent, string caption)

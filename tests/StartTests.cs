@@ -14,6 +14,7 @@ using ELNODOR.UI.Containers;
 using ELNODOR.VDAS.Forms;
 using Microsoft.CSharp;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -131,11 +132,6 @@ namespace Tests
             app.CurrentActiveForm.Show();
             Application.DoEvents();
             return app.CurrentActiveForm;
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
         [Fact]

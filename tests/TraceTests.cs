@@ -11,6 +11,7 @@ using ELNODOR.UI;
 using ELNODOR.VDAS.Serialization;
 using ELNODOR.VDAS.VdasPlus;
 using Xunit;
+using static Tests.Ui;
 using ZedGraph;
 
 namespace Tests
@@ -56,11 +57,6 @@ namespace Tests
         static object Call(object o, string method, params object[] args)
         {
             return o.GetType().GetMethod(method, All).Invoke(o, args);
-        }
-
-        static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, All).GetValue(o);
         }
 
         VdasPlusTraceCtrl Strip(TraceParams tp)

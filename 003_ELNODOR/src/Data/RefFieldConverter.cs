@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using System.Net;
-using System.Text.RegularExpressions;
 
 namespace ELNODOR.Data
 {
@@ -21,7 +19,7 @@ namespace ELNODOR.Data
 
         internal static string Text(RefFieldItem item)
         {
-            string caption = item.Field == null ? "" : WebUtility.HtmlDecode(Regex.Replace(item.Field.Caption, "<[^>]*>", ""));
+            string caption = item.Field == null ? "" : TQDataSource.PlainText(item.Field.Caption);
             return item.VariableName + " = " + caption;
         }
     }

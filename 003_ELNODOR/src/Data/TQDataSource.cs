@@ -355,7 +355,10 @@ namespace ELNODOR.Data
             form.Show();
         }
 
-        private static string PlainText(string html)
+        /// <summary>
+        /// Caption or units text without its HTML tags and entities.
+        /// </summary>
+        internal static string PlainText(string html)
         {
             return WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]*>", ""));
         }
