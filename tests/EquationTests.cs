@@ -108,6 +108,21 @@ namespace Tests
         }
 
         [Fact]
+        public void NumbersReadWithAPointUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(293.15, Eval("A+273.15", ("A", 20.0)), 9);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void UpdatingAnAbsentInputReturnsFalse()
         {
             var eq = new Equation { Text = "A+1" };

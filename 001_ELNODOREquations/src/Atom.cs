@@ -86,9 +86,8 @@ namespace ELNODOR.Equations
             switch (Type)
             {
                 case AtomType.Number:
-                    // Parsed with the current culture, so under a culture using a comma as decimal
-                    // separator "1.5" does not parse as expected.
-                    return double.Parse(Text);
+                    // Formulas are written with "." whatever the machine's language.
+                    return double.Parse(Text, System.Globalization.CultureInfo.InvariantCulture);
 
                 case AtomType.Input:
                     return Inputvalue;

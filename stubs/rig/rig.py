@@ -41,11 +41,7 @@ def gt_frame(reading):
             if name == "Na":  # the program shows (volts + 33) / 40 x 100 % open
                 value = value * 0.4 - 33
             code = max(-32768, min(32767, round(value / mult * 3276.8)))
-            for nudge in (0, 1, -1):
-                lo, hi = (code + nudge) & 0xFF, ((code + nudge) >> 8) & 0xFF
-                if 0x4B not in (lo, hi):  # a 'K' inside a frame would be taken for the next one
-                    break
-            frame[offset], frame[offset + 1] = lo, hi
+            frame[offset], frame[offset + 1] = code & 0xFF, (code >> 8) & 0xFF
     return b"K" + bytes(frame)
 
 
