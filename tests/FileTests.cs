@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TimedCaptureRecordsFiveReadingsAtOneSecondIntoANewSeriesEachStart()
+        public void TimedCaptureRecordsFiveReadingsAtHalfASecondIntoANewSeriesEachStart()
         {
             rig = StartRig(dir, 1, "");
             // Closed by Dispose, which stops communication before the rig ends.
@@ -93,7 +93,7 @@ namespace Tests
             form.StartComms();
             TQDataTable ambient = (TQDataTable)source.TQDataSet.Tables.Cast<DataTable>().First(t => t.Columns.Count > 2);
             Assert.True(PumpUntil(() => ambient.Rows[0][2] is double, 3000));
-            Get<NumericUpDown>(capture, "numericUpDown1").Value = 1;
+            Get<NumericUpDown>(capture, "numericUpDown1").Value = 0.5m;
             Get<RadioButton>(capture, "radioStopAfterButton").Checked = true;
             Get<NumericUpDown>(capture, "limitUpDown").Value = 5;
             start.PerformClick();
@@ -102,8 +102,10 @@ namespace Tests
             Assert.Equal("Data rows in Series: 5", count.Text);
             DataSeries first = source.ActiveSeries;
             double[] times = first.GetView(source.StorageDataSet.Tables["TimeTable"]).Cast<DataRowView>().Select(r => (double)r["RelativeTime"]).ToArray();
-            Assert.Equal(new[] { 0.0, 1, 2, 3, 4 }, times.Select(t => Math.Round(t)));
+            Assert.All(times.Select((t, i) => t - 0.5 * i), d => Assert.InRange(d, -0.2, 0.2));
             Assert.Equal("RelativeTime", source.ChartXField.ColumnName);
+            // Shown with the interval's one decimal place: 0.0, 0.5, 1.0, ...
+            Assert.Equal(1, source.ChartXField.DecimalPlaces);
             // Readings of the rig, not empty rows.
             Assert.All(first.GetView(source.StorageDataSet.Tables[ambient.TableName]).Cast<DataRowView>(), r => Assert.IsType<double>(r[2]));
 

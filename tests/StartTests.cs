@@ -191,23 +191,37 @@ namespace Tests
             Assert.True(program.WaitForExit(10000));
         }
 
+        /// <summary>
+        /// Builds a second module, Other.dll, whose window is titled "Other module", into the temporary folder.
+        /// </summary>
+        private void BuildOther()
+        {
+            CompilerResults built = new CSharpCodeProvider().CompileAssemblyFromSource(
+                new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll", Path.Combine(dir, "VDAS.exe"), Path.Combine(dir, "ELNODOR.dll") }, Path.Combine(dir, "Other.dll")),
+                "[assembly: System.Reflection.AssemblyVersion(\"" + typeof(AppEnumerator).Assembly.GetName().Version + "\")]\n" +
+                "[ELNODOR.VDAS.Forms.VDASForm(FormName = \"Other\")]\n" +
+                "public class OtherForm : ELNODOR.VDAS.Forms.VDASBaseForm\n{\n\tpublic OtherForm(AppSelect.AppEnumerator a) : base(a) { Text = \"Other module\"; }\n}\n");
+            Assert.Empty(built.Errors);
+        }
+
+        /// <summary>Selects the module in the shown selection dialog (of two) and presses OK.</summary>
+        private void Choose(string module)
+        {
+            bool first = Directory.GetFiles(dir, "*.dll").Select(Path.GetFileName).First(n => n == "Other.dll" || n.StartsWith("GT100RS")) == module;
+            Keys(Window(Select), first ? "Home" : "End", "Return");
+        }
+
         [Fact]
         public void MenuSwitchesTheModuleRestartsItAndAboutShowsItsNameAndVersion()
         {
             Install("GT100RS.dll");
             Version version = typeof(AppEnumerator).Assembly.GetName().Version;
-            CompilerResults built = new CSharpCodeProvider().CompileAssemblyFromSource(
-                new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll", Path.Combine(dir, "VDAS.exe"), Path.Combine(dir, "ELNODOR.dll") }, Path.Combine(dir, "Other.dll")),
-                "[assembly: System.Reflection.AssemblyVersion(\"" + version + "\")]\n" +
-                "[ELNODOR.VDAS.Forms.VDASForm(FormName = \"Other\")]\n" +
-                "public class OtherForm : ELNODOR.VDAS.Forms.VDASBaseForm\n{\n\tpublic OtherForm(AppSelect.AppEnumerator a) : base(a) { Text = \"Other module\"; }\n}\n");
-            Assert.Empty(built.Errors);
+            BuildOther();
             Start();
 
             string gt = Window(Gt);
             Keys(gt, "alt+s", "a");
-            bool otherFirst = Directory.GetFiles(dir, "*.dll").Select(Path.GetFileName).First(n => n == "Other.dll" || n == "GT100RS.dll") == "Other.dll";
-            Keys(Window(Select), otherFirst ? "Home" : "End", "Return");
+            Choose("Other.dll");
             string other = Window("Other module");
             Assert.NotNull(other);
             Assert.Equal("", Xdotool("getwindowname " + gt));
@@ -219,6 +233,31 @@ namespace Tests
 
             Keys(restarted, "alt+h", "a");
             Assert.NotNull(Window("Other Version: " + version + "$"));
+        }
+
+        [Theory]
+        [InlineData("Other.dll", "Other module")]
+        [InlineData("GT100RSCopy.dll", Gt)]
+        [InlineData(null, null)]
+        public void RestartWithTheStoredModuleGoneOpensOneWindowOfTheChosenOneOrEndsOnCancel(string module, string title)
+        {
+            Install("GT100RS.dll", "GT100RSCopy.dll");
+            BuildOther();
+            Start();
+            string gt = Window(Gt);
+            File.Delete(Path.Combine(dir, "GT100RS.dll"));
+            Keys(gt, "alt+s", "r");
+            if (module == null)
+            {
+                Keys(Window(Select), "Escape");
+                Assert.True(program.WaitForExit(10000));
+                return;
+            }
+            Choose(module);
+            Assert.NotNull(Window(title));
+            Thread.Sleep(2000);
+            Assert.Empty(Xdotool("search --onlyvisible --name \"^" + title + "\"").Split('\n').Where(w => w.Length > 0 && !seen.Contains(w)));
+            Assert.Equal(module, Stored());
         }
 
         [Theory]

@@ -205,7 +205,7 @@ namespace AppSelect
 
 						bool writeToProject = true;
 						currentActiveForm = holdForm;	// the dialog is no longer the active form; a switch below replaces it
-						if (currentApplication == null)
+						if (currentApplication == null || formRef.FormType == currentApplication.GetType( ).ToString( ))
 						{
 							this.formRef = formRef;
 						}
@@ -313,6 +313,15 @@ namespace AppSelect
 
 				// May show the selection dialog, so the restart can switch to a different module.
 				ActivateAppSelect( );
+				if (currentActiveForm != holdForm)
+				{
+					return;		// the dialog has already switched to the chosen module
+				}
+				if (formRef == null)
+				{
+					Application.Exit( );	// Cancel in the dialog ends the program, as at start
+					return;
+				}
 
 				// Unhooked first so closing the old form does not end the program before the new
 				// one opens.

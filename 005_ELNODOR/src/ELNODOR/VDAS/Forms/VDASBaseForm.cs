@@ -515,6 +515,7 @@ namespace ELNODOR.VDAS.Forms
 			capture.CommsComponent = CommsComponent;
 			capture.DataSource = tqDataSource1;
 			capture.USBComms = LogicComponent.USBComms;
+			capture.SetUpDownParameters( 2, 0.5m, 1000, 0.5m, 1 );
 			capture.Show( );
 		}
 
