@@ -240,20 +240,44 @@ namespace Tests
         }
 
         [Fact]
-        public void ScopeTriggerButtonSwitchesSourceAndEdge()
+        public void SmoothedTraceStartsOnItsParentAndA2ndDerivativeShowsItsScale()
+        {
+            p.ChannelA.YOffset = 3;
+            Assert.Equal(3, AddTrace(p.ChannelA, 1).YOffset);
+            // 1000 samples 100 µs apart: a 50 Hz sine, whose 2nd derivative fits at 50000 per division.
+            p.Sampling.SampleTimebase = SamplingParams.Timebase._100uS;
+            TraceParams d2 = AddTrace(p.ChannelA, 3);
+            Call(Strip(d2), "toolStripMenuItemShiftAndScale_Click", Get<ToolStripMenuItem>(Strip(d2), "toolStripMenuItemShiftAndScale"), EventArgs.Empty);
+            Assert.Equal(50000, d2.ValuePerVerticalDiv);
+            Assert.Equal("5E+04 V/s²", Get<ToolStripDropDownButton>(Strip(d2), "toolStripComboBoxUnits").Text);
+        }
+
+        [Fact]
+        public void ScopeTriggerButtonChoosesItsChannelAndTheScreenHoldsOnItsEdge()
         {
             p.Sampling.SampleTrigger = SamplingParams.SampleEvent.PersistentSampleClock;
             graph.Reconfigure(false, true);
             VdasPlusTraceCtrl a = Strip(p.ChannelA), b = Strip(p.ChannelB);
             Assert.True(Get<ToolStripButton>(a, "toolStripButtonTrigger").Available);
-            Call(a, "toolStripButtonTrigger_Click", null, EventArgs.Empty);
+            Call(b, "toolStripButtonTrigger_Click", null, EventArgs.Empty);
             Assert.Equal(Trigger.TriggerSource.Channel2, p.Trigger.TriggerSrc);
             Assert.Equal(Edge.Rising, p.Trigger.TriggerEdge);
-            Call(a, "toolStripButtonTrigger_Click", null, EventArgs.Empty);
-            Assert.Equal(Edge.Falling, p.Trigger.TriggerEdge);
-            Call(b, "toolStripButtonTrigger_Click", null, EventArgs.Empty);
-            Assert.Equal(Trigger.TriggerSource.Channel1, p.Trigger.TriggerSrc);
-            Assert.Equal(Edge.Rising, p.Trigger.TriggerEdge);
+            p.ChannelA.LevelThreshold = 2.5;
+            double[] noisy = Signal(2.5, 2, 0.5);
+            p.ChannelA.Data.Add(noisy);
+            foreach (Edge edge in new[] { Edge.Rising, Edge.Falling })
+            {
+                Call(a, "toolStripButtonTrigger_Click", null, EventArgs.Empty);
+                Assert.Equal(Trigger.TriggerSource.Channel1, p.Trigger.TriggerSrc);
+                Assert.Equal(edge, p.Trigger.TriggerEdge);
+                // The sine (200 samples a period) rises through 2.5 V at whole periods, falls at half ones.
+                foreach (double v in noisy)
+                {
+                    p.ChannelA.Data.Add(v);
+                    int t = graph.VDASPlusData.Renderer.ScrollPoint + p.Display.PreTrigger;
+                    Assert.InRange((t + (edge == Edge.Rising ? 100 : 0)) % 200, 50, 150);
+                }
+            }
         }
 
         [Fact]

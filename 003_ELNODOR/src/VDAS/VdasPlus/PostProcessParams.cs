@@ -26,9 +26,11 @@ namespace ELNODOR.VDAS.VdasPlus
             FilterDerivative = filterDerivative;
             Color = colour;
             ValuePerVerticalDiv = source.ValuePerVerticalDiv;
+            YOffset = filterDerivative > 0 ? 0 : source.YOffset;
             string[] prefix = { "Smoothed ", "d/dt ", "d²/dt² " };
             Name = prefix[Math.Max(filterDerivative, 0)] + source.Name;
-            Units = filterDerivative > 0 ? new VdasPlusVerticalUnits(source.Units.Units + (filterDerivative == 1 ? "/s" : "/s²"), false, 0.01, 10000) : source.Units;
+            // A derivative's values per division reach a change of 10 units per sample.
+            Units = filterDerivative > 0 ? new VdasPlusVerticalUnits(source.Units.Units + (filterDerivative == 1 ? "/s" : "/s²"), false, 0.01, 10 * Math.Pow(source.SampleInterval, -filterDerivative)) : source.Units;
             OutputArray = new PostProcessOutput(source.Data.Capacity);
             SetFilter(Math.Max(filterSize, 3));
             processedTo = startIndex - 1;

@@ -24,7 +24,9 @@ namespace ELNODOR.VDAS.VdasPlus
         /// <summary>
         /// Absolute index of the first sample on screen: the newest screenful, or, with a persistent
         /// sample clock and a channel trigger, the newest full screenful that starts PreTrigger
-        /// samples before the trigger channel crosses its LevelThreshold on the trigger edge.
+        /// samples before the trigger channel crosses its LevelThreshold on the trigger edge, coming
+        /// from half a division beyond it on the other side (a hysteresis, so that noise on the other
+        /// slope is no edge).
         /// </summary>
         public int ScrollPoint
         {
@@ -38,12 +40,15 @@ namespace ELNODOR.VDAS.VdasPlus
                     return start;
                 Channel ch = p.Trigger.TriggerSrc == Trigger.TriggerSource.Channel1 ? p.ChannelA : p.ChannelB;
                 b = ch.Data;
-                double level = ch.LevelThreshold;
+                double level = ch.LevelThreshold, h = ch.ValuePerVerticalDiv / 2;
                 bool rising = p.Trigger.TriggerEdge == Edge.Rising;
+                int cross = -1;
                 for (int i = b.LastValueIndex - sps + 1 + pre; i > b.FirstValueIndex && i - pre >= b.FirstValueIndex; i--)
                 {
                     if (rising ? b[i - 1] < level && b[i] >= level : b[i - 1] > level && b[i] <= level)
-                        return i - pre;
+                        cross = i;
+                    if (cross >= 0 && (rising ? b[i - 1] < level - h : b[i - 1] > level + h))
+                        return cross - pre;
                 }
                 return start;
             }

@@ -969,10 +969,10 @@ namespace ELNODOR.VDAS.VdasPlus
         {
             VdasPlusParams p = this.graph.VDASPlusData.Parameters;
             Channel ch = this.traceParams as Channel;
-            // Clicking here selects the opposite channel as the trigger source, starting on the
-            // rising edge. Clicking again while that source is active flips the edge between
-            // rising and falling.
-            if (ch.ChannelInput == Channel.VdasPlusInput.CHANNEL_B)
+            // Clicking here selects this channel as the trigger source, starting on the rising
+            // edge. Clicking again while it is the source flips the edge between rising and
+            // falling.
+            if (ch.ChannelInput == Channel.VdasPlusInput.CHANNEL_A)
             {
                 if (p.Trigger.TriggerSrc == Trigger.TriggerSource.Channel1)
                 {
