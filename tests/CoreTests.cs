@@ -368,6 +368,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TestBoxesGrowToHoldTheirFieldsAndCanBeScrolledTo()
+        {
+            Build(1, d => Legacy(d[0], 34));
+            form.DiagnosticMode = true;
+            form.Show();
+            ClickPanelMenu(panel, "Add Test Box - Temperature and Flow");
+            var boxes = panel.Controls.OfType<TQGroupBox>().Where(g => g.DeviceID == 41).ToArray();
+            Assert.All(boxes, g => Assert.Equal(g.Controls.Cast<Control>().Sum(c => c.Height), g.Height));
+            // Scrolled as far as the bar goes, the box added last is wholly in view.
+            panel.VerticalScroll.Value = panel.VerticalScroll.Maximum - panel.VerticalScroll.LargeChange + 1;
+            Assert.InRange(boxes.Last().Bottom, 0, panel.ClientSize.Height);
+        }
+
+        [Fact]
         public void StoreDataValuesRecordsARowPerCallIntoTheActiveSeries()
         {
             var dc = Build(1, d => Legacy(d[0], 34))[0];

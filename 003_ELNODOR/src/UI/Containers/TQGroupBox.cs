@@ -139,6 +139,7 @@ namespace ELNODOR.UI.Containers
             }
             if (Parent is INotifyParentOfNewCtrl)
                 ((INotifyParentOfNewCtrl)Parent).NewControlAdded(e.Control);
+            ResizeToAccomodateControls();
         }
 
         protected override void OnControlRemoved(ControlEventArgs e)
