@@ -306,8 +306,14 @@ namespace ELNODOR.UI
             {
                 if (String.Compare(ff.Name, "ELNODOR LCD", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
                 {
+#if __MonoCS__
+                    // libgdiplus draws a private collection's fonts as boxes; the same family
+                    // known to fontconfig (setup.sh installs it) draws, so it is taken by name.
+                    this.fontfamily = new FontFamily(ff.Name);
+#else
                     this.fontfamily = ff;
-                    this.font = new System.Drawing.Font(ff, 48f, FontStyle.Regular);
+#endif
+                    this.font = new System.Drawing.Font(this.fontfamily, 48f, FontStyle.Regular);
                     base.Font = this.font;
                     break;
                 }
