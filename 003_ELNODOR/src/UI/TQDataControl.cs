@@ -1089,7 +1089,10 @@ namespace ELNODOR.UI
                     numericUpDownControl.Anchor = (AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
                     numericUpDownControl.Parent = tqPanel1;
 
+                    // Under Mono right-aligned digits sit under the spin buttons.
+#if !__MonoCS__
                     numericUpDownControl.TextAlign = HorizontalAlignment.Right;
+#endif
                     // The range is set before Value. The numeric up-down throws when Value falls
                     // outside Minimum and Maximum, so defaultDataVal has to lie in the field's
                     // range here.
