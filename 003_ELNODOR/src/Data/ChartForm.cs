@@ -542,7 +542,24 @@ namespace ELNODOR.Data
 				                                      e.MarginBounds.Y,
 				                                      e.MarginBounds.Width, e.MarginBounds.Height);
 
+#if __MonoCS__
+			// Mono draws text on a printer page at about 96/72 of its measured place, so ZedGraph's
+			// measured boxes cut the scale numbers. The pane is drawn instead on an image at three
+			// times the page's resolution (lines and text alike), which is scaled onto the page.
+			RectangleF r = chart.GraphPane.Rect;
+			using (Bitmap image = new Bitmap((int)r.Width * 3, (int)r.Height * 3))
+			{
+				using (Graphics g = Graphics.FromImage(image))
+				{
+					g.ScaleTransform(3, 3);
+					g.TranslateTransform(-r.X, -r.Y);
+					chart.GraphPane.Draw(g);
+				}
+				e.Graphics.DrawImage(image, r);
+			}
+#else
 			chart.GraphPane.Draw(e.Graphics);
+#endif
 
 			// The chart always fits on a single page.
 			e.HasMorePages = false;
