@@ -212,6 +212,41 @@ namespace Tests
             Assert.Equal(max, chart.GraphPane.XAxis.Scale.Max);
         }
 
+        /// <summary>
+        /// Removing a fitted curve in Modify Curves takes its fit along; a new x field ("Assign as
+        /// x-axis") drops the other fit and the user line, which stay at the old x values.
+        /// </summary>
+        [Fact]
+        public void RemovingACurveOrChangingTheXFieldDropsTheStaleFits()
+        {
+            var ds = Source(0);
+            Form form = OpenChart(ds, "line", "quad");
+            TQChart chart = Chart(form);
+            var curves = chart.GraphPane.CurveList;
+            foreach (int i in new[] { 0, 1 })
+            {
+                OnModal(d => { Get<ListBox>(d, "curvesListBox").SelectedIndex = i; Click(d, "Ca&lculate"); }, "BestFitDialog");
+                Call(form, "bestFitCommand_Click", null, EventArgs.Empty);
+            }
+            ((RadioButton)Find(Get<ToolStripDrawZoomRadio>(form, "toolStripDrawZoomRadio1").RadioBox, "Draw")).Checked = true;
+            Drag(chart, 0.2f, 0.8f, 0.7f, 0.3f);
+            var line = curves[1];
+            Assert.Equal(5, curves.Count);
+
+            OnModal(d =>
+            {
+                Get<ListBox>(d, "curvesList").SelectedItem = line;
+                Click(d, "Remove");
+                Click(d, "Close");
+            }, "CurvesDialog");
+            Call(form, "curveDialogCommand_Click", null, EventArgs.Empty);
+            Assert.Equal(3, curves.Count);
+            Assert.DoesNotContain(curves, c => c == line || c.Tag == line);
+
+            ((TQField)ds.TQDataSet.Tables["Engine"].Columns["grow"]).AssignChartXAxis(null, EventArgs.Empty);
+            Assert.Equal("quad", ((TQField)Assert.Single(curves).Tag).ColumnName);
+        }
+
         [Fact]
         public void SeriesSelectorShowsTheChosenSeries()
         {

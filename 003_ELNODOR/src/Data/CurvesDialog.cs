@@ -49,7 +49,8 @@ namespace ELNODOR.Data
 			AddButton("Add Y2...", 328, 72, delegate { PickField(FirstField(), "Select Field for Y2 Axis", TQDataSource.ChartAxis.y2Axis); });
 			removeButton = AddButton("Remove", 328, 104, delegate
 			{
-				chart.GraphPane.CurveList.Remove(Selected);
+				// The curve's best-fit curves (tagged with it) go with it.
+				chart.GraphPane.CurveList.RemoveAll(c => c == Selected || c.Tag == Selected);
 				// Assigning the same X field again replots, so the data source retitles the axes.
 				if (dataSource.ChartXField != null)
 					dataSource.AssignFieldToChart(dataSource.ChartXField, TQDataSource.ChartAxis.xAxis, false, true);

@@ -265,6 +265,9 @@ namespace ELNODOR.Data
                 SyncStorageColumns();
                 field = (TQField)storageDataSet.Tables[field.Table.TableName].Columns[field.ColumnName];
             }
+            // Best-fit curves and the user line stay at the old x values, so a new x field drops them.
+            if (axis == ChartAxis.xAxis && field != chartXField && chartForm != null)
+                chartForm.Chart.GraphPane.CurveList.RemoveAll(c => !(c.Tag is TQField));
             if (axis == ChartAxis.xAxis)
                 chartXField = field;
             if (showChart && chartForm == null)
