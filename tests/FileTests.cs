@@ -85,6 +85,8 @@ namespace Tests
             CaptureTimerForm capture = form.OwnedForms.OfType<CaptureTimerForm>().Single();
             Button start = Get<Button>(capture, "startBtn");
             StatusBarPanel count = Get<StatusBarPanel>(capture, "statusBarPanel2");
+            // Under Mono right-aligned digits sit under the spin buttons, so neither box may be right-aligned.
+            Assert.All(new[] { "numericUpDown1", "limitUpDown" }, n => Assert.NotEqual(HorizontalAlignment.Right, Get<NumericUpDown>(capture, n).TextAlign));
 
             start.PerformClick();
             Assert.True(PumpUntil(() => messages.Count == 1, 2000));

@@ -326,7 +326,10 @@ namespace ELNODOR.VDAS.Forms
 			this.limitUpDown.Name = "limitUpDown";
 			this.limitUpDown.Size = new System.Drawing.Size(80, 22);
 			this.limitUpDown.TabIndex = 3;
+			// Under Mono right-aligned digits sit under the spin buttons.
+#if !__MonoCS__
 			this.limitUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+#endif
 			this.limitUpDown.Value = new decimal(new int[] {
             10,
             0,
@@ -412,7 +415,10 @@ namespace ELNODOR.VDAS.Forms
 			this.numericUpDown1.Name = "numericUpDown1";
 			this.numericUpDown1.Size = new System.Drawing.Size(64, 22);
 			this.numericUpDown1.TabIndex = 0;
+			// Under Mono right-aligned digits sit under the spin buttons.
+#if !__MonoCS__
 			this.numericUpDown1.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+#endif
 			this.numericUpDown1.Value = new decimal(new int[] {
             2,
             0,
