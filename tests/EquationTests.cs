@@ -59,6 +59,8 @@ namespace Tests
         [InlineData("ln(exp(2))", 2)]
         [InlineData("round(2.5)", 2)]
         [InlineData("cos(0)+sin(0)+tanh(0)", 1)]
+        [InlineData("sqrt16+1", 5)]
+        [InlineData("2sqrt9", 6)]
         public void BuiltInFunctionsAreFoundByName(string text, double expected)
         {
             Assert.Equal(expected, Eval(text), 9);

@@ -145,6 +145,7 @@ namespace ELNODOR.Equations
             var previousType = Atom.AtomType.None;
             var identifiedType = Atom.AtomType.None;
             var currentAtom = new Atom();
+            var closeArgument = false;
 
             foreach (var c in Text)
             {
@@ -170,8 +171,15 @@ namespace ELNODOR.Equations
                         currentAtom.Type = previousType;
                         atoms.Add(currentAtom);
 
+                        //  The number or input just stored was a bracketless function argument: close it
+                        if (closeArgument)
+                        {
+                            atoms.Add(new Atom { Type = Atom.AtomType.CloseBracket, Text = ")" });
+                            closeArgument = false;
+                        }
+
                         //  Insert a tet brackets if there aren't any and a function has been just been read
-                        //  e.g. sin A convert to sin(A),    sin1 -> sin(1)    etc
+                        //  e.g. sin A convert to sin(A),    sin1 -> sin(1),    pi+1 -> pi()+1    etc
                         if (previousType == Atom.AtomType.Function && identifiedType != Atom.AtomType.OpenBracket)
                         {
                             atoms.Add(new Atom
@@ -179,11 +187,13 @@ namespace ELNODOR.Equations
                                 Type = Atom.AtomType.OpenBracket,
                                 Text = "("
                             });
-                            atoms.Add(new Atom
-                            {
-                                Type = Atom.AtomType.CloseBracket,
-                                Text = ")"
-                            });
+                            closeArgument = identifiedType == Atom.AtomType.Number || identifiedType == Atom.AtomType.Input;
+                            if (!closeArgument)
+                                atoms.Add(new Atom
+                                {
+                                    Type = Atom.AtomType.CloseBracket,
+                                    Text = ")"
+                                });
                         }
 
                         //  Check for multiplication of input/numbers by brackets or functions,
@@ -217,6 +227,8 @@ namespace ELNODOR.Equations
             // character begins a new one.
             currentAtom.Type = identifiedType;
             atoms.Add(currentAtom);
+            if (closeArgument)
+                atoms.Add(new Atom { Type = Atom.AtomType.CloseBracket, Text = ")" });
 
             //  Go through the atom list to identify any "-" operators that are actually "minus the following value"
             //  and not actually a subtraction. Also identify any empty inputs to function (which would be caused
