@@ -478,15 +478,18 @@ namespace ELNODOR.UI
 		private void DrawNeedle()
 		{
 			//Invalidate an area larger than that used by the needle
-			this.Invalidate(new Region(this.ExpandedNeedlePath));
+			using (Region region = new Region(this.ExpandedNeedlePath))
+				this.Invalidate(region);
 
 			//Recalculate needle paths - might have changed due to size/sweepangle/min/max
 			//changes or needle has moved in response to value changing
 			CalculateNeedlePaths();
 			CalculateExpandedNeedlePath();
 
-			this.Invalidate(new Region(this.NeedlePath1));
-			this.Invalidate(new Region(this.NeedlePath2));
+			using (Region region = new Region(this.NeedlePath1))
+				this.Invalidate(region);
+			using (Region region = new Region(this.NeedlePath2))
+				this.Invalidate(region);
 		}
 		
 		/// <summary>
@@ -758,6 +761,7 @@ namespace ELNODOR.UI
 				g.DrawString(this.TitleText, this.TitleTextFont,brush,new Rectangle(0,0,this.Width,(int)Yc),sf);
 
 			brush.Dispose();
+			sf.Dispose();
 			
 			//Display Zones
 			if (m_Zones.Count > 0)
@@ -1117,7 +1121,7 @@ namespace ELNODOR.UI
 				BeingResizedInternally = true;
 				// Inverse of SetHeight, with the same integer division. Height 168 gives 28 * 11 =
 				// 308.
-				this.Width = ((this.Height/6)*11 - (int)ExtraHeight);
+				this.Width = ((this.Height - (int)ExtraHeight)/6)*11;
 				BeingResizedInternally = false;
 			}
 		}

@@ -28,7 +28,14 @@ namespace ELNODOR.UI
 		{
 			set
 			{
+				ImageAnimator.StopAnimate(this.animatedImage, new EventHandler(OnFrameChange));
 				this.animatedImage = value;
+				// The cached copy is rebuilt at the new image's size by the next paint.
+				if (tmpBMP!=null)
+				{
+					tmpBMP.Dispose();
+					tmpBMP=null;
+				}
 				// Reapplies the current animating state so a newly assigned image is started or
 				// stopped with the ImageAnimator.
 				Animating = animating;
@@ -94,7 +101,7 @@ namespace ELNODOR.UI
 				if (canAnimate)
 					ImageAnimator.UpdateFrames (this.Image);
 				
-				// The copy is sized from the first image painted and is reused by later paints.
+				// The copy is made at the current image's size and is reused by later paints.
 				if (tmpBMP==null)
 				{
                     tmpBMP = new Bitmap(animatedImage, animatedImage.Width, animatedImage.Height);
@@ -103,6 +110,7 @@ namespace ELNODOR.UI
 				{
 					Graphics g = Graphics.FromImage(tmpBMP);
 					g.DrawImage(animatedImage, 0, 0, animatedImage.Width, animatedImage.Height);
+					g.Dispose();
 				}
 				// Runs on every paint because each redrawn frame brings back pixels in the
 				// transparent colour.
@@ -113,6 +121,7 @@ namespace ELNODOR.UI
 		}
 		protected override void Dispose(bool disposing)
 		{
+			ImageAnimator.StopAnimate(this.animatedImage, new EventHandler(OnFrameChange));
 			// Releases the cached copy made in OnPaint.
 			if (tmpBMP!=null)
 			{

@@ -62,11 +62,18 @@ namespace ELNODOR.UI
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            // OnPaint checks the pen for null, so painting after this point draws no hand.
+            timer1.Dispose();
+            // OnPaint checks the pen and the image for null, so painting after this point draws
+            // neither.
             if (p != null)
             {
                 p.Dispose();
                 p = null;
+            }
+            if (animatedImage != null)
+            {
+                animatedImage.Dispose();
+                animatedImage = null;
             }
         }
 
@@ -152,6 +159,7 @@ namespace ELNODOR.UI
         }
         protected override void OnMove(EventArgs e)
         {
+            base.OnMove(e);
             this.RecreateHandle();
         }
         private void InitializeComponent()

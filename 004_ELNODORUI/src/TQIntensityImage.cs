@@ -45,8 +45,10 @@ namespace ELNODOR.UI
 			set
 			{
 				sourceImage = value;
-				// Drops the bitmaps built from the previous image. The control is resized to match
-				// the new image.
+				// Disposes the bitmaps built from the previous image. The control is resized to
+				// match the new image.
+				foreach (Bitmap b in imageCache.Values)
+					b.Dispose();
 				imageCache = new BitmapHashTable();
 				if (value!=null)
 				{
@@ -108,6 +110,8 @@ namespace ELNODOR.UI
 				g.DrawImage(sourceImage, new Rectangle(0,0,sourceImage.Width,sourceImage.Height),
 					0,0,sourceImage.Width, sourceImage.Height,
 					GraphicsUnit.Pixel,ia);
+				g.Dispose();
+				ia.Dispose();
 				// Applied after the matrix, so the transparent colour must match the adjusted
 				// pixels, not the source pixels.
 				bmp.MakeTransparent(this.transparentColor);
@@ -117,6 +121,8 @@ namespace ELNODOR.UI
 			// Drawn at the image's own size, whatever the control's size.
 			Rectangle r = new Rectangle(0,0,sourceImage.Width,sourceImage.Height);
 			e.Graphics.DrawImage(bmp, r);
+			if (this.DesignMode)
+				bmp.Dispose();
 		}
 	}
 }

@@ -74,6 +74,7 @@ namespace ELNODOR.UI
 			{
 				timer= new System.Timers.Timer();
 				timer.Enabled = false;
+				timer.SynchronizingObject = this;
 				timer.Elapsed +=new  System.Timers.ElapsedEventHandler(LEDTimer_Tick);
 			}
 			timer.Interval = brightToDullTime/15.0;
@@ -82,8 +83,8 @@ namespace ELNODOR.UI
 		}
 		private void LEDTimer_Tick(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			// Runs on a timer thread. The last step is clamped so intensity stops exactly at the
-			// dull level, and the timer is turned off.
+			// Runs on the UI thread through SynchronizingObject. The last step is clamped so
+			// intensity stops exactly at the dull level, and the timer is turned off.
 			intensity -= intensityStep;
 			if (intensity.CompareTo(dullIntensity)<=0)
 			{
