@@ -131,6 +131,19 @@ namespace Tests
             Assert.Equal(750.0, (double)d[2].Field.DBValue, 6);
         }
 
+        [Fact]
+        public void DisposedCalculationLeavesItsContainer()
+        {
+            var eq = BuildAverage()[2].Field.Calculation;
+            var components = new Container();
+            components.Add(eq);
+            bool disposed = false;
+            eq.Disposed += (s, e) => disposed = true;
+            eq.Dispose();
+            Assert.True(disposed);
+            Assert.Empty(components.Components);
+        }
+
         // Opens the control's context menu as a right click does and clicks the item with that text.
         static void Click(Control c, string text)
         {
@@ -297,6 +310,20 @@ namespace Tests
         }
 
         [Fact]
+        public void FieldCollectionKeepsItsGroupTableInStep()
+        {
+            Build(0, d => { });
+            var fields = new TQFieldCollection(box);
+            TQField a = new TQField(), b = new TQField();
+            fields.Add(a);
+            fields[0] = b;
+            Assert.Null(a.Table);
+            Assert.Same(box.TQDataTable, b.Table);
+            fields.Clear();
+            Assert.Null(b.Table);
+        }
+
+        [Fact]
         public void SelectAndDeselectAllFieldsForExport()
         {
             var d = Build(2, x => { });
@@ -404,6 +431,14 @@ namespace Tests
             Assert.Equal(2, first.RowCount);
             Assert.Equal(5.0, (double)src.ActiveSeries.GetView(time)[0]["RelativeTime"]);
             Assert.Equal(src.SeriesNumber, (short)box.TQDataTable.Rows[0]["Series"]);
+
+            // A renumbered series shows the rows of its new number; deleting an earlier series
+            // keeps the active one.
+            first.SeriesNumber = 9;
+            Assert.Equal(0, first.RowCount);
+            DataSeries second = src.ActiveSeries;
+            src.DataSeriesCollection.DeleteSeries(first, true);
+            Assert.Same(second, src.ActiveSeries);
         }
 
         [Fact]
@@ -611,17 +646,23 @@ namespace Tests
         [InlineData(NegativeValueType.RegularSignedBinary, 0x1FF, "over range")]
         [InlineData(NegativeValueType.RegularSignedBinary, 0x200, "under range")]
         [InlineData(NegativeValueType.RegularSignedBinary, 0x1FE, "510.00")]
-        public void RangeSentinelsShowOverAndUnderRange(NegativeValueType sign, int raw, string shown)
+        [InlineData(NegativeValueType.NoNegatives, unchecked((int)0xFF7FFFFF), "over range", DataValueType.PicBasic32bit)]
+        [InlineData(NegativeValueType.NoNegatives, -1, "under range", DataValueType.PicBasic32bit)]
+        public void RangeSentinelsShowOverAndUnderRange(NegativeValueType sign, int raw, string shown,
+            DataValueType type = DataValueType.Regular)
         {
+            int bits = type == DataValueType.PicBasic32bit ? 32 : 10;
             var dc = Build(1, d =>
             {
                 d[0].Field.DataByteOffset = 0;
-                d[0].Field.DataBitCount = 10;
+                d[0].Field.DataBitCount = bits;
+                d[0].Field.ValueProcessing = type;
                 d[0].Field.NegativeValue = sign;
                 d[0].Field.OverUnderRangeCheck = true;
             })[0];
             form.Show();
-            src.NewData(new[] { (byte)(raw >> 2), (byte)(raw << 6) }, 1, 0, 0);
+            uint word = (uint)raw << (32 - bits);
+            src.NewData(new[] { (byte)(word >> 24), (byte)(word >> 16), (byte)(word >> 8), (byte)word }, 1, 0, 0);
             Application.DoEvents();
             Assert.Equal(shown, dc.TextBox.Text);
         }

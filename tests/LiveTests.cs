@@ -128,6 +128,7 @@ namespace Tests
             using (Form owner = new Form())
             {
                 comms = new TQCommsFreeSerial { SyncObject = owner };
+                Assert.Equal(rigArgs != null, comms.QueryPortAvail(3));
                 TQLogicComponent logic = hubLogic ? (TQLogicComponent)new VDASLogicComponent() : new GTdataLogic();
                 logic.CommsComponent = comms;
                 using (CommsOptionsDialog dialog = new CommsOptionsDialog(logic))

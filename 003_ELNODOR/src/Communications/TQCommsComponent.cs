@@ -284,7 +284,10 @@ namespace ELNODOR.Communications
         public bool QueryPortAvail(int Port)
         {
             // Port is 1-based and runs from 1 to PORTCOUNT (10). Any other value throws
-            // IndexOutOfRangeException.
+            // IndexOutOfRangeException. Under Mono GetPortNames gives /dev/tty* names and "COMn"
+            // is opened as a file (link) in the working folder.
+            string name = "COM" + Port;
+            validComPorts[Port - 1] = Array.IndexOf(SerialPort.GetPortNames(), name) != -1 || File.Exists(name);
             return validComPorts[Port - 1];
         }
 

@@ -235,8 +235,9 @@ namespace ELNODOR.Communications
             // SerialPort event thread, so those changes stay on one thread.
             int len;
             
-            // Don't read anything after a comms error until the port is reopened
-            if (commsError)
+            // Don't read anything after a comms error until the port is reopened, nor once a call
+            // queued before ClosePort runs after the port is gone
+            if (commsError || serialObj == null)
                 return;
 
             len = serialObj.BytesToRead;

@@ -259,8 +259,8 @@ namespace ELNODOR.Data
 			{
 				return seriesNumber;
 			}
-			// Changing the number refilters every view setting so the series shows rows of its new
-			// number.
+			// Changing the number refilters every view setting and cached view so the series shows
+			// rows of its new number.
 			set
 			{
 				seriesNumber = value;
@@ -269,6 +269,10 @@ namespace ELNODOR.Data
 					foreach(DataViewSetting s in seriesDataSet.DataViewSettings) 
 					{
 						s.RowFilter = "[Series] = " + value.ToString();
+					}
+					foreach(DataView v in tableViewList.Values)
+					{
+						v.RowFilter = "[Series] = " + value.ToString();
 					}
 					DataSeriesChanged();
 				}

@@ -169,10 +169,14 @@ namespace ELNODOR.Data
 			ds=null;
 			
 			// The index is set again after removal because removing an earlier entry shifts the
-			// new active series down by one.
+			// new active series, or the untouched active one, down by one.
 			if(newActiveSeries != null)
 			{
 				SetActiveSeries(newActiveSeries);
+			}
+			else if(removeIndex < activeSeriesIndex)
+			{
+				activeSeriesIndex--;
 			}
 		}
 	}

@@ -92,6 +92,7 @@ namespace ELNODOR.Data
         protected override void Dispose(bool disposing)
         {
             UnBindData();
+            base.Dispose(disposing);
         }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]

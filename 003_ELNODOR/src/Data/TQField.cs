@@ -1140,6 +1140,7 @@ namespace ELNODOR.Data
                                         dataValue = DBNull.Value;
 
                                         lastValueNull = true;
+                                        break;
                                     }
                                     else if (array[2] == 0x7F)
                                     {
@@ -1147,6 +1148,7 @@ namespace ELNODOR.Data
                                         dataValue = DBNull.Value;
 
                                         lastValueNull = true;
+                                        break;
                                     }
                                 }
                                 else

@@ -46,6 +46,23 @@ namespace ELNODOR.Data
             base.RemoveItem(index);
         }
 
+        protected override void SetItem(int index, TQField newItem)
+        {
+            _parentControl.TQDataTable.RemoveField(this.Items[index]);
+
+            base.SetItem(index, newItem);
+
+            _parentControl.TQDataTable.AddField(newItem);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (TQField f in this.Items)
+                _parentControl.TQDataTable.RemoveField(f);
+
+            base.ClearItems();
+        }
+
 
     }
 
