@@ -159,7 +159,7 @@ namespace ELNODOR.Data
 		protected override void OnRemoveComplete(int index, object value) 
 		{
 			DataSeries series = (DataSeries)value;
-			series.Parent = this;
+			series.Parent = null;
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
 		}
 
@@ -173,7 +173,7 @@ namespace ELNODOR.Data
 				oldSeries.Parent = null;
 				newSeries.Parent = this;
 
-				OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
+				OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
 			}
 		}
 

@@ -315,6 +315,8 @@ namespace ELNODOR.Data
 				{
 					components.Dispose();
 				}
+				if (fontHeader != null)
+					fontHeader.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -136,9 +136,7 @@ namespace ELNODOR.Data
 
                 f = new TQField();
                 f.DataType = typeof(string);
-                // This caption is the same as IntervalUnits', so GetFieldByCaption("Sample
-                // Interval Units") returns IntervalUnits, the first match.
-                f.Caption = "Sample Interval Units";
+                f.Caption = "Signal Units";
                 f.Units = " ";
                 f.ColumnName = "Units";
                 f.ExportValue = false;

@@ -176,9 +176,11 @@ namespace ELNODOR.Data
                 parentField.Table.DataSet  != null )
                 foreach (TQDataTable table in parentField.Table.DataSet.Tables)
                     table.ColumnChanged -= Table_ColumnChanged;
-            // Clearing the references here means a rebind afterwards starts from an empty set, as
-            // ConstructReferencedOb relies on when it refills an existing equation.
+            // Clearing the references, and those still pending, here means a rebind afterwards
+            // starts from an empty set, as ConstructReferencedOb relies on when it refills an
+            // existing equation.
             this.refFieldsCollection.Clear();
+            unHookedReferences = null;
         }
 
         public bool AllInputsHaveRefFields()

@@ -174,9 +174,8 @@ namespace ELNODOR.Data
 			{
 				int newRowIndex = 0;
 
-				// The new row's index is read from its first column; a row added at view position
-				// 0 is always treated as row index 0.
-				if(e.NewIndex > 0) 
+				// The new row's index is read from its first column, wherever it lands in the view.
+				if(e.NewIndex >= 0) 
 				{
 					DataRowView row = view[e.NewIndex];
 					newRowIndex = (int)row[0];
