@@ -286,6 +286,10 @@ namespace Tests
                 OnModal(pick =>
                 {
                     var tree = (TreeView)Get<FieldTreeView>(pick, "FieldsTree").Controls.Cast<Control>().Single(c => c is TreeView);
+                    // A double-click on the table's node, as to fold it, leaves the dialog open.
+                    Cursor.Position = tree.PointToScreen(new Point(tree.Nodes[0].Bounds.X + 2, tree.Nodes[0].Bounds.Y + 2));
+                    Call(tree, "OnDoubleClick", EventArgs.Empty);
+                    Assert.Equal(DialogResult.None, pick.DialogResult);
                     tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Tag == quad);
                     Click(pick, "&OK");
                 }, "AddCurveDialog");

@@ -370,6 +370,29 @@ namespace Tests
             Assert.True(src.FieldPropertyChanged);
             All(user).OfType<NumericUpDown>().Single().Value = 12.5m;   // the user types a value
             Assert.Equal(12.5, Convert.ToDouble(user.Field.DBValue));
+            // A panel with no data source yet adds the group and its field all the same.
+            var bare = new TQPanelGroup();
+            outer.Controls.Add(bare);
+            ClickPanelMenu(bare, "Add &Group");
+            Assert.Single(bare.Controls.OfType<TQGroupBox>().Single().Controls.OfType<TQDataControl>());
+        }
+
+        [Fact]
+        public void UserInputOutsideAGroupBoxIsWrittenToItsField()
+        {
+            var table = new TQDataTable { TableName = "Loose", TQDataSource = src };
+            var field = new TQField(typeof(double)) { ColumnName = "setpoint" };
+            table.AddField(field);
+            var holder = new Panel();
+            form.Controls.Add(holder);
+            // A fresh control has no table yet; the other shows a field of a table.
+            foreach (var dc in new[] { new TQDataControl(), new TQDataControl(field) })
+            {
+                holder.Controls.Add(dc);
+                dc.UserControl = true;
+                All(dc).OfType<NumericUpDown>().Single().Value = 7m;
+            }
+            Assert.Equal(7.0, Convert.ToDouble(field.DBValue));
         }
 
         [Fact]

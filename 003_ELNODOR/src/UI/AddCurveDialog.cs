@@ -130,7 +130,12 @@ namespace ELNODOR.UI
         // selected field is returned as user field selection result.
         private void FieldsTree_DoubleClick(object sender, System.EventArgs e)
         {
-            // Any double-click closes with OK, and SelectedField may then be null.
+            // Only a field can be selected, so a double-click on the selected row is one on a
+            // field; one on a category node or on empty space leaves the dialog open.
+            TreeView tree = (TreeView)FieldsTree.GetChildAtPoint(FieldsTree.PointToClient(MousePosition), GetChildAtPointSkip.Invisible);
+            Point p = tree.PointToClient(MousePosition);
+            if (tree.SelectedNode == null || p.Y < tree.SelectedNode.Bounds.Top || p.Y >= tree.SelectedNode.Bounds.Bottom)
+                return;
             DialogResult = DialogResult.OK;
             Close();
         }

@@ -127,6 +127,10 @@ namespace ELNODOR.UI
 				{
 					components.Dispose();
 				}
+				if(popup != null)
+				{
+					popup.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}

@@ -269,15 +269,15 @@ namespace ELNODOR.UI
                     byte[] fontdata = new byte[fontStream.Length];
 
                     fontStream.Read(fontdata, 0, (int)fontStream.Length);
+                    fontStream.Close();
 
                     // AddMemoryFont takes unmanaged memory, so the bytes are copied to a native
-                    // buffer first.
+                    // buffer first. The collection reads the font from that buffer for as long as
+                    // it lives, which is the whole process, so the buffer is never freed.
                     IntPtr unsafePointer = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(byte)) * fontdata.Length);
                     System.Runtime.InteropServices.Marshal.Copy(fontdata, 0, unsafePointer, fontdata.Length);
 
                     pfc.AddMemoryFont(unsafePointer, fontdata.Length);
-
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal(unsafePointer);
                 }
             }
         }
@@ -369,9 +369,12 @@ namespace ELNODOR.UI
                     newFontSize *= .9f;
                 }
                 fontSize = newFontSize;
+                if (tempFontCreated)
+                    newFont.Dispose();
                 tempFontCreated = true;
 
-                // Each pass makes a new Font; only the last one is disposed after drawing.
+                // Each pass makes a new Font and disposes the one the pass before made; the last
+                // one is disposed after drawing.
                 newFont = new System.Drawing.Font(this.fontfamily, fontSize, this.font.Style);
                 sizeUsed = pe.Graphics.MeasureString(this.Text, newFont, proposedSize);
             }

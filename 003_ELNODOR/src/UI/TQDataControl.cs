@@ -36,12 +36,12 @@ namespace ELNODOR.UI
           // limits a font resource to int.MaxValue bytes.
           byte[] fontData = new byte[ffStream.Length];
           ffStream.Read(fontData, 0, (int)ffStream.Length);
-          // The unmanaged copy is freed right after AddMemoryFont returns. This relies on the
-          // collection keeping its own copy of the font data.
+          ffStream.Close();
+          // The unmanaged copy is never freed: the static collection reads the font data from it
+          // for as long as the collection lives, which is the whole process.
           IntPtr ptrData = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * fontData.Length);
           Marshal.Copy(fontData, 0, ptrData, fontData.Length);
           Gobicode.Win.HTMLLabel.FontCollection.AddMemoryFont(ptrData, fontData.Length);
-          Marshal.FreeHGlobal(ptrData);
         }
       }
     }
@@ -830,6 +830,7 @@ namespace ELNODOR.UI
         e.Graphics.DrawLine(pen, new Point(0, 0), new Point(0, this.Height));
         e.Graphics.DrawLine(pen, new Point(this.Width - 1, 0), new Point(this.Width - 1, this.Height));
         e.Graphics.DrawLine(pen, new Point(0, this.Height - 1), new Point(this.Width, this.Height - 1));
+        pen.Dispose();
       }
       else 
       if (this.IsFocus())
@@ -1148,8 +1149,9 @@ namespace ELNODOR.UI
             numericUpDownControl.MouseEnter -= new EventHandler(TQDataControl_MouseEnter);
             _field.MinimumChanged  -= new EventHandler(_field_MinimumChanged);
             _field.MaximumChanged -= new EventHandler(_field_MaximumChanged);
-            // When the up-down is dropped, its reference is cleared but the control stays in the
-            // panel, hidden. A later switch back creates a new one.
+            // When the up-down is dropped, it is disposed and its reference cleared. A later
+            // switch back creates a new one.
+            numericUpDownControl.Dispose();
             numericUpDownControl = null;
           }
 
@@ -1873,7 +1875,8 @@ namespace ELNODOR.UI
       if (MessageBox.Show( "Are you sure that you want to delete this field?", "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
       {
         // The control is unbound and its dial removed before it leaves its parent. The data source
-        // then resynchronizes its tables and marks the settings as changed.
+        // then resynchronizes its tables and marks the settings as changed, and the control is
+        // disposed.
         this.UnBindDataControl();
         this.GaugeVisible = false;
         TQDataTable table = (TQDataTable)_field.Table;
@@ -1883,6 +1886,7 @@ namespace ELNODOR.UI
           table.TQDataSource.SyncTables();
           table.TQDataSource.FieldPropertyChanged = true;
         }
+        this.Dispose();
                 }
             }
     private void AssignToolTip(string tip)
@@ -1931,10 +1935,8 @@ namespace ELNODOR.UI
               _field.FireProcessNewData(this.comboBox.SelectedIndex);
             }
 
-            if (Parent != null)
+            if (Parent is Containers.TQGroupBox)
             {
-              // The parent is assumed to be a TQGroupBox; any other parent would make this a null
-              // reference.
               Containers.TQGroupBox grp = Parent as Containers.TQGroupBox;
               grp.AnimateGear();
             }
@@ -1967,7 +1969,7 @@ namespace ELNODOR.UI
         if (this.UserInputChange != null)
         {
           InputChangeArgs e1 = new InputChangeArgs(olddval);
-          UserInputChange(this.UserInputChange, e1);
+          UserInputChange(this, e1);
           if (olddval != e1.NewValue)
           {
             nd.Value = e1.NewValue;
@@ -1975,9 +1977,7 @@ namespace ELNODOR.UI
           olddval = e1.NewValue;
         }
 
-        // The non-short-circuit & evaluates all three tests, so the test on _field comes too late
-        // to guard the ones after it.
-        if ((_field != null) & (_field.Table != null) & (_field.Table.Rows.Count > 0))
+        if ((_field != null) && (_field.Table != null) && (_field.Table.Rows.Count > 0))
         {
           DataRow row = _field.Table.Rows[0];
           row.BeginEdit();
@@ -1989,13 +1989,16 @@ namespace ELNODOR.UI
             // Pass the value through the fields ProcessNewData event handler
             _field.FireProcessNewData(olddval);
           }
-          if (Parent != null)
+          if (Parent is Containers.TQGroupBox)
           {
             Containers.TQGroupBox grp = Parent as Containers.TQGroupBox;
             grp.AnimateGear();
           }
 
-          ((TQDataTable)_field.Table).TQDataSource.FieldPropertyChanged = true;
+          if (doNotAffectChangedFlag == false)
+          {
+            ((TQDataTable)_field.Table).TQDataSource.FieldPropertyChanged = true;
+          }
         }
       }
     }

@@ -424,6 +424,7 @@ namespace ELNODOR.UI
             format.Alignment = StringAlignment.Far;  //right alignment
             e.Graphics.DrawString(min.ToString(), this.Font, Brushes.Black, new PointF(leftRightPadding + 2, yText));
             e.Graphics.DrawString(max.ToString(), this.Font, Brushes.Black, new PointF(leftRightPadding + drawableWidth - 2, yText), format);
+            format.Dispose();
         }
     }
 

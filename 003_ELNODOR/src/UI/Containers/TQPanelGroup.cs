@@ -238,6 +238,10 @@ namespace ELNODOR.UI.Containers
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                contextMenu1.Dispose();
+            }
             base.Dispose(disposing);
         }
         private void InitializeComponent()
@@ -371,10 +375,11 @@ namespace ELNODOR.UI.Containers
             gb.TQDataTable.TableName = "UserTable" + DateTime.Now.Ticks.ToString(System.Globalization.CultureInfo.InvariantCulture);
             gb.Caption = "User Defined";
             this.Controls.Add(gb);
-            // The flag is set after the box joins the panel; a null data source throws at the next
-            // line.
+            // The flag is set after the box joins the panel; a panel without a data source has no
+            // settings to mark as changed.
             gb.AddedByUserAtRuntime = true;
-            this.tqDataSource.FieldPropertyChanged = true;
+            if (this.tqDataSource != null)
+                this.tqDataSource.FieldPropertyChanged = true;
             // EndInit runs before the first user field is added to the box.
             gb.EndInit();
             gb.ManuAddUserField();
