@@ -148,7 +148,7 @@ namespace Tests
         public void HubBlocksFillOnlyTheirInstanceOfTheTestBox()
         {
             StartRig(12, "--hub --version V2.07", "instance,Temperature 1,Temperature 2,Temperature 3,Temperature 4,Flow",
-                "2,60.5,58.2,45.1,40.3,2.5");
+                "2,60.5,58.2,45.1,40.3,2.5", "4,2156.9,1817.6,0,0,0");
             using (Form host = new Form())
             {
                 TQDataSource source = new TQDataSource();
@@ -160,6 +160,9 @@ namespace Tests
                 TQGroupBox cold = panel.Controls.OfType<TQGroupBox>().Single(g => g.DeviceInstance == 3);
                 comms = new TQCommsFreeSerial { SyncObject = host, ComPort = "COM12" };
                 VDASLogicComponent logic = new VDASLogicComponent { CommsComponent = comms, DataSource = source };
+                TQField flow = Field(hot, "Flow");
+                int blocks = 0;
+                flow.Table.ColumnChanged += (s, e) => blocks += e.Column == flow ? 1 : 0;
 
                 logic.StartComms();
                 Assert.True(PumpUntil(() => Value(Field(hot, "Flow")) != DBNull.Value, 3000));
@@ -169,6 +172,11 @@ namespace Tests
                     new[] { "Temperature 1", "Temperature 2", "Temperature 3", "Temperature 4", "Flow" }
                         .Select(c => Math.Round((double)Value(Field(hot, c)), 2)));
                 Assert.All(All(cold).OfType<TQDataControl>(), c => Assert.Equal(DBNull.Value, Value(c.Field)));
+
+                // The second reading, for an instance the box lacks, reads "TAG" and then no known tag; the blocks
+                // after it still come in.
+                int before = blocks;
+                Assert.True(PumpUntil(() => blocks > before, 3000));
             }
         }
     }

@@ -148,8 +148,8 @@ namespace ELNODOR.Data
 								{
 									dataSrc.NewData( newBuffer, devID, devInstance, port );
 								}
-								devID = 0;
-								devInstance = 0;
+								devID = -1;
+								devInstance = -1;
 							}
 						}
 						scanType = scanTypeEnum.tag;
@@ -197,6 +197,11 @@ namespace ELNODOR.Data
 						tagFound = true;
 						tagDataLength = 0;
 						ResetData( );
+					}
+					if (!tagFound)
+					{
+						scanType = scanTypeEnum.none;	// unknown tag: look for the next TAG
+						DataReceived( null, null );
 					}
 				}
 				if (tagFound)
