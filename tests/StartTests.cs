@@ -178,6 +178,7 @@ namespace Tests
         public void ChosenModuleIsStoredTheNextStartOpensItWithoutAskingAndExitEnds()
         {
             Install(null, "GT100RSCopy.dll");
+            File.Copy(Path.Combine(dir, "ptyshim.so"), Path.Combine(dir, "Native.dll"));    // a native library is passed over
             Start();
             Keys(Window(Select), "Return");
             Assert.NotNull(Window(Gt));
@@ -192,15 +193,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// Builds a second module, Other.dll, whose window is titled "Other module", into the temporary folder.
+        /// Builds a second module, Other.dll, whose form runs body after the base constructor (by default titling its
+        /// window "Other module"), into the temporary folder.
         /// </summary>
-        private void BuildOther()
+        private void BuildOther(string body = "Text = \"Other module\";")
         {
             CompilerResults built = new CSharpCodeProvider().CompileAssemblyFromSource(
                 new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll", Path.Combine(dir, "VDAS.exe"), Path.Combine(dir, "ELNODOR.dll") }, Path.Combine(dir, "Other.dll")),
                 "[assembly: System.Reflection.AssemblyVersion(\"" + typeof(AppEnumerator).Assembly.GetName().Version + "\")]\n" +
                 "[ELNODOR.VDAS.Forms.VDASForm(FormName = \"Other\")]\n" +
-                "public class OtherForm : ELNODOR.VDAS.Forms.VDASBaseForm\n{\n\tpublic OtherForm(AppSelect.AppEnumerator a) : base(a) { Text = \"Other module\"; }\n}\n");
+                "public class OtherForm : ELNODOR.VDAS.Forms.VDASBaseForm\n{\n\tpublic OtherForm(AppSelect.AppEnumerator a) : base(a) { " + body + " }\n}\n");
             Assert.Empty(built.Errors);
         }
 
@@ -258,6 +260,20 @@ namespace Tests
             Thread.Sleep(2000);
             Assert.Empty(Xdotool("search --onlyvisible --name \"^" + title + "\"").Split('\n').Where(w => w.Length > 0 && !seen.Contains(w)));
             Assert.Equal(module, Stored());
+        }
+
+        [Fact]
+        public void RestartOfAModuleThatCannotBeCreatedAgainEnds()
+        {
+            Install("Other.dll");
+            BuildOther("Text = System.IO.File.ReadAllText(\"Other.cfg\");");
+            File.WriteAllText(Path.Combine(dir, "Other.cfg"), "Other module");
+            Start();
+            string other = Window("Other module");
+            File.Delete(Path.Combine(dir, "Other.cfg"));
+            Keys(other, "alt+s", "r");
+            Keys(Window("Application Error"), "Return");    // the message saying why
+            Assert.True(program.WaitForExit(10000));
         }
 
         [Theory]

@@ -118,8 +118,8 @@ namespace AppSelect
 		}
 
 		/// <summary>
-		/// Returns false when the form cannot be created; the form constructor receives this
-		/// enumerator as its one argument.
+		/// Returns false, after a message saying why, when the form cannot be created; the form
+		/// constructor receives this enumerator as its one argument.
 		/// </summary>
 		public bool CreateNewAppForm( VDASFormReference formRef )
 		{
@@ -161,10 +161,12 @@ namespace AppSelect
 			}
 			catch( Exception ex )
 			{
+				string mess = "";
 				for( Exception exinner = ex; exinner != null; exinner = exinner.InnerException )
 				{
-					string mess = exinner.Message;
+					mess += "\n" + exinner.Message;
 				}
+				MessageBox.Show( "The application form could not be created." + mess, "Application Error", MessageBoxButtons.OK, MessageBoxIcon.Stop );
 				result = false;
 			}
 
@@ -328,7 +330,11 @@ namespace AppSelect
 				holdForm.Closed -= new EventHandler( OnFormClosed );		// remove dual handlers
 				holdForm.Close( );	// do not dispose, confuses the designer when needed again
 
-				CreateNewAppForm( formRef );
+				if (!CreateNewAppForm( formRef ))
+				{
+					Application.Exit( );	// no window is left, as when the form cannot be created at start
+					return;
+				}
 
 				currentActiveForm.Show( );
 				currentActiveForm.Activate( );
@@ -435,7 +441,14 @@ namespace AppSelect
 			// Interface id requested from OpenScope so the returned object can be cast to
 			// IMetaDataImport.
 			Guid iid = new Guid( "7DAC8207-D3AE-4c75-9B67-92801A497D44" ); // IID_IMetaDataImport;
-			disp.OpenScope( fileName, 0, ref iid, out obj );
+			try
+			{
+				disp.OpenScope( fileName, 0, ref iid, out obj );
+			}
+			catch
+			{
+				return;		// a native DLL has no metadata and holds no module
+			}
 
 			import = (ReadingAssembly.IMetaDataImport)obj;
 

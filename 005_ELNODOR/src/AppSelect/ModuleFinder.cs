@@ -56,7 +56,7 @@ namespace AppSelect
 				{
 					// Only direct subclasses qualify; a form deriving from an intermediate class
 					// is not matched.
-					if (type.BaseType != null && type.BaseType.Name == "VDASBaseForm")
+					if (type.BaseType != null && type.BaseType.Name == "VDASBaseForm" && formRef.FormType == null)
 					{
 						// has to be a from we hope
 						foreach( object attr in type.GetCustomAttributes(false) )
@@ -96,8 +96,8 @@ namespace AppSelect
 								{
 									formRef.FormName = "Unassigned";
 								}
-								// Stops at the first matching attribute on this type only; later
-								// matching types may still overwrite the result.
+								// Stops at the first matching attribute; later types are passed over
+								// once a form is found.
 								break;
 							}
 						}
