@@ -881,14 +881,17 @@ namespace ELNODOR.VDAS.Forms
             if (this.bControllerOn)
             {
                 // The loaded image replaces the previous one each time the controller is switched
-                // on.
+                // on, and is disposed when it is switched off.
                 System.IO.Stream istr = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("VDAS.controller-off.png");
                 this.controllerBtn.Image = Image.FromStream(istr);
                 this.toolTip1.SetToolTip(this.controllerBtn, "Deactivate controller output");
             }
             else
             {
+                Image loadedImage = this.controllerBtn.Image;
                 this.controllerBtn.Image = this.ControllerOnImage;
+                if (loadedImage != this.ControllerOnImage)
+                    loadedImage.Dispose();
                 this.toolTip1.SetToolTip(this.controllerBtn, "Activate controller output");
             }
         }
@@ -912,9 +915,9 @@ namespace ELNODOR.VDAS.Forms
 
         private void CaptureTimerForm_KeyDown(object sender, KeyEventArgs e)
         {
-            // F5 triggers the set-point from any control on the form, even when the button is
-            // hidden or disabled.
-            if (e.KeyValue == 0x74)//F5
+            // F5 triggers the set-point from any control on the form while the button is shown
+            // and enabled.
+            if (e.KeyValue == 0x74 && this.setPointBtn.Visible && this.setPointBtn.Enabled)//F5
             {
                 this.setPointBtn_Click(null, null);
             }
