@@ -591,6 +591,54 @@ namespace Tests
             Assert.NotEqual(shown, Pixels(grid.Grid));
             src.NewData(frame, 1, 0, 0);
             Assert.Equal(shown, Pixels(grid.Grid));
+            grid.ValuesPerHeader = 2;
+            grid.MaxHeadersInGroup = 1;   // T1's value is in row 4, and the box grows
+            Assert.Equal(Pixels(grid.Grid), Pixels(grid.Grid));   // a new gradient, then the same reused
+            Application.DoEvents();
+            var repainted = new List<int>();
+            grid.Grid.CellPainting += (s, e) => { if (e.ClipBounds.IntersectsWith(e.CellBounds)) repainted.Add(e.RowIndex); };
+            src.NewData(Frame((34, 0x0290), (36, 0x0148)), 1, 0, 0);
+            Application.DoEvents();
+            Assert.Contains(4, repainted);
+            form.Dispose();
+            Assert.True(grid.Grid.IsDisposed);
+        }
+
+        // T0 (LegacyGT at 34) and T1 = 2 x T0 in a vertical grid.
+        [Fact]
+        public void VerticalGridShowsACalculatedField()
+        {
+            var grid = new TQDataGridXHTML();
+            Build(0, d =>
+            {
+                grid.BeginInit();
+                grid.Fields.Add(new GridField { Caption = "T0", DataBitCount = 16, DataByteOffset = 34, DataMultiplier = 200, ValueProcessing = DataValueType.LegacyGT });
+                var eq = new TQEquation { EquationText = "A*2" };
+                grid.Fields.Add(new GridField { Caption = "T1", Calculation = eq });
+                eq.RefFieldsCollection.Add(new RefFieldItem { Field = grid.Fields[0], VariableName = 'A' });
+                grid.MaxHeadersInGroup = 2;
+                grid.GridDirection = TQDataGridXHTML.GridLayout.Vertical;
+                box.Controls.Add(grid);
+            });
+            grid.EndInit();
+            src.NewData(Frame((34, 0x0148)), 1, 0, 0);
+            Assert.Equal(40.04, (double)grid.Fields[1].DBValue, 2);
+        }
+
+        // A grid straight on the form, its layout set before it has fields, and a field replaced.
+        [Fact]
+        public void GridOnAFormTakesItsLayoutFirstAndAReplacedField()
+        {
+            var grid = new TQDataGridXHTML { GridDirection = TQDataGridXHTML.GridLayout.Horizontal };
+            var old = new GridField { Caption = "T0" };
+            grid.Fields.Add(old);
+            grid.Fields[0] = new GridField { Caption = "T1" };
+            form.Controls.Add(grid);
+            form.Show();
+            Assert.Null(old.Table);
+            Assert.Same(grid.TQDataTable, grid.Fields[0].Table);
+            Assert.Equal("T1", grid.Fields[0].Header.Text);
+            Assert.NotEmpty(Pixels(grid.Grid));
         }
 
         // ---- Rules, branches and error paths the jobs rest on ----

@@ -107,6 +107,16 @@ namespace ELNODOR.UI
 				_parentControl.AdjustedLayout ();
 			}
 		}
+
+		/// <summary>
+		/// A field set through the indexer replaces the old one in the table as Remove and Insert
+		/// would.
+		/// </summary>
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			OnRemoveComplete(index, oldValue);
+			OnInsertComplete(index, newValue);
+		}
 		
 		public TQDataGridXHTML ParentControl
 		{

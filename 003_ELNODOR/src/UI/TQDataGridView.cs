@@ -45,9 +45,9 @@ namespace ELNODOR.UI
                 }
                 ELNODOR.UI.Containers.TQGroupBox parentGroupBox = this.Parent.Parent.Parent as ELNODOR.UI.Containers.TQGroupBox;
 
-                // Expanded group boxes size the bitmap by ExpandedHeight; collapsed ones use the
-                // grandparent's current height.
-                if (parentGroupBox.ExpandedState == VbPowerPack.TaskFrame.ActiveState.Expanded)
+                // Expanded group boxes size the bitmap by ExpandedHeight; collapsed ones, and grids
+                // not in a group box, use the grandparent's current height.
+                if (parentGroupBox != null && parentGroupBox.ExpandedState == VbPowerPack.TaskFrame.ActiveState.Expanded)
                 {
                     if (background != null)
                     {
@@ -137,9 +137,9 @@ namespace ELNODOR.UI
 
                     graphics.DrawImageUnscaled(background, 0, 0 - this.Top - this.Parent.Top);
                 }
+                return;
             }
-            // Grids outside a TQDataGridXHTML and freshly built gradients both reach the base
-            // painting here.
+            // Only grids outside a TQDataGridXHTML reach the base painting here.
             base.PaintBackground(graphics, clipBounds, gridBounds);
         }
 
@@ -154,6 +154,7 @@ namespace ELNODOR.UI
                 background.Dispose();
                 background = null;
             }
+            base.Dispose(disposing);
         }
     }
 }

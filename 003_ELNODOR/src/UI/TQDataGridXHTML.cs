@@ -328,22 +328,23 @@ namespace ELNODOR.UI
         private int focusHeader = -1;
 
         /// <summary>
-        /// On focus loss, repaints the header and the cell below it for the highlighted field so
+        /// On focus loss, repaints the header and first value cell of the highlighted field so
         /// its black outline is removed.
         /// </summary>
         private void LogCheckBox_FocusChange(object sender, EventArgs e)
         {
             if (!checkBox1.Focused)
             {
-                // The row index assumes horizontal layout; with focusHeader at -1 the column is
-                // -1, so the invalidation is skipped.
+                // Horizontal layout maths, transposed in vertical layout; with focusHeader at -1
+                // the column is -1, so the invalidation is skipped.
                 int gridColumn = focusHeader % _maxHeadersPerGroup;
                 int gridRow = (focusHeader / _maxHeadersPerGroup) * (_valuesPerHeader + 1);
 
                 if (gridColumn > -1 && gridRow > -1)
                 {
-                    grid.InvalidateCell(gridColumn, gridRow);
-                    grid.InvalidateCell(gridColumn, gridRow + 1);
+                    bool across = (_layout == GridLayout.Vertical);
+                    grid.InvalidateCell(across ? gridRow : gridColumn, across ? gridColumn : gridRow);
+                    grid.InvalidateCell(across ? gridRow + 1 : gridColumn, across ? gridColumn : gridRow + 1);
                 }
                 focusHeader = -1;
             }
@@ -659,6 +660,7 @@ namespace ELNODOR.UI
             // 
             // grid
             // 
+            this.grid.AllowUserToAddRows = false;
             this.grid.AllowUserToResizeColumns = false;
             this.grid.AllowUserToResizeRows = false;
             this.grid.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
@@ -730,9 +732,9 @@ namespace ELNODOR.UI
                 if (grid.ColumnCount > 1)
                     for (int i = 0; i < grid.ColumnCount - 1; i++)
                         grid.Columns[grid.ColumnCount - 1].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-                // Only the last column fills the remaining width. With no fields, ColumnCount is 0
-                // and this index is -1.
-                grid.Columns[grid.ColumnCount - 1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                // Only the last column fills the remaining width. With no fields there is no column.
+                if (grid.ColumnCount > 0)
+                    grid.Columns[grid.ColumnCount - 1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             }
             else
             {
@@ -937,8 +939,7 @@ namespace ELNODOR.UI
         }
 
         /// <summary>
-        /// Repaints only the value rows in horizontal layout. The row formula i * 2 + 1 matches the
-        /// grid only when ValuesPerHeader is 1.
+        /// Repaints only the first value row of each department in horizontal layout.
         /// </summary>
         public void InvalidateDisplay()
         {
@@ -950,7 +951,7 @@ namespace ELNODOR.UI
                     departments++;
                 for (int i = 0; i < departments; i++)
                 {
-                    int gridRow = i * 2 + 1;
+                    int gridRow = i * (_valuesPerHeader + 1) + 1;
                     grid.InvalidateRow(gridRow);
                 }
             }
@@ -986,13 +987,15 @@ namespace ELNODOR.UI
             int gridRow = i / _maxHeadersPerGroup;
             int gridCol = i % _maxHeadersPerGroup;
 
+            // gridRow is the field's department and gridCol its place in it; in vertical layout
+            // departments run across the columns.
             if (_layout == GridLayout.Horizontal)
             {
-                grid.InvalidateCell(gridCol, gridRow * 2 + 1);
+                grid.InvalidateCell(gridCol, gridRow * (_valuesPerHeader + 1) + 1);
             }
             else
             {
-                grid.InvalidateCell(gridCol * 2, gridRow);
+                grid.InvalidateCell(gridRow * (_valuesPerHeader + 1) + 1, gridCol);
             }
         }
 
@@ -1046,22 +1049,25 @@ namespace ELNODOR.UI
                 int f = focusHeader;
                 focusHeader = fldNo;
 
-                // Moves back to the header row so that gridRow and gridRow + 1 cover the header
-                // and its first value.
-                if (!vert)
+                // Moves back to the header cell so that it and the next cell cover the header and
+                // its first value; in vertical layout the next cell is in the next column.
+                bool across = (_layout == GridLayout.Vertical);
+                if (!vert && across)
+                    gridColumn--;
+                else if (!vert)
                     gridRow--;
 
                 grid.InvalidateCell(gridColumn, gridRow);
-                grid.InvalidateCell(gridColumn, gridRow + 1);
+                grid.InvalidateCell(across ? gridColumn + 1 : gridColumn, across ? gridRow : gridRow + 1);
 
                 if (f != -1)
                 {
-                    // The old field's cells are found with horizontal layout maths, whatever the
-                    // current layout is.
+                    // The old field's cells by horizontal layout maths, transposed in vertical
+                    // layout.
                     gridColumn = f % _maxHeadersPerGroup;
                     gridRow = (f / _maxHeadersPerGroup) * (_valuesPerHeader + 1);
-                    grid.InvalidateCell(gridColumn, gridRow);
-                    grid.InvalidateCell(gridColumn, gridRow + 1);
+                    grid.InvalidateCell(across ? gridRow : gridColumn, across ? gridColumn : gridRow);
+                    grid.InvalidateCell(across ? gridRow + 1 : gridColumn, across ? gridColumn : gridRow + 1);
                 }
                 if (this.TopLevelControl.ContainsFocus)
                 {
@@ -1142,9 +1148,7 @@ namespace ELNODOR.UI
 
             if (popupField != null)
             {
-                // Chart options are added to contextMenu1 even when the menu being built is the
-                // chart's own menu.
-                TQDataSource.SetupMenuChartOptions(popupField, contextMenu1);
+                TQDataSource.SetupMenuChartOptions(popupField, popupMenu);
                 popupMenu.Items.Add(new ToolStripSeparator());
             }
             if (liveGraphVisible)
@@ -1177,6 +1181,7 @@ namespace ELNODOR.UI
             propertyForm.Icon = TQDataSource.Icon;
             propertyForm.EditObject = this;
             propertyForm.ShowDialog();
+            propertyForm.Dispose();
         }
 
         /// <summary>
@@ -1212,6 +1217,7 @@ namespace ELNODOR.UI
 
                 if (value)
                 {
+                    FreeLiveChart();
                     liveGraph = new TQResizeChart();
                     liveGraph.Width = ClientRectangle.Width;
                     liveGraph.MouseEnter += new EventHandler(grid_MouseEnter);
