@@ -327,6 +327,19 @@ namespace Tests
             Call(mid, "MidPositionValuesVertical_MouseUp", mid, new MouseEventArgs(MouseButtons.Left, 0, 10, top + 2 + h / 5, 0));
             Assert.Equal(-10.0 * (h / 5) / h, p.ChannelB.YOffset, 5);
             Assert.Equal(0, p.ChannelA.YOffset);
+
+            // A long value widens the strip, and a repaint of another row alone keeps it wide.
+            AddTrace(p.ChannelA, 0).YOffset = -1e9;
+            Application.DoEvents();
+            int width = mid.Width, resized = 0, y = p.ChannelA.ValueStrTopPos + 2;
+            Call(mid, "MidPositionValuesVertical_MouseDown", mid, new MouseEventArgs(MouseButtons.Left, 1, 10, y, 0));
+            Call(mid, "MidPositionValuesVertical_MouseUp", mid, new MouseEventArgs(MouseButtons.Left, 0, 10, y, 0));
+            Application.DoEvents();
+            Assert.True(width > 80);
+            mid.Resize += (s, e) => resized++;
+            p.ChannelA.YOffset = 1;
+            Application.DoEvents();
+            Assert.Equal(0, resized);
         }
 
         [Theory]

@@ -26,9 +26,9 @@ namespace XamlHost
 		{
 			if( this.Child == null) { return null; }
 			
-			// Expects the content placed by AssignXaml to have a Viewbox as its root, otherwise
-			// this cast throws.
-			var childCtrl = (Viewbox)(Child as Grid).Children[0];
+			// The root of the content placed by AssignXaml, usually a Viewbox; null once cleared.
+			var children = (Child as Grid).Children;
+			var childCtrl = children.Count == 0 ? null : children[0] as FrameworkElement;
 			if(childCtrl == null) { return null; }
 			UIElement uie = (UIElement)childCtrl.FindName(name);
 			return uie;

@@ -12,7 +12,13 @@ namespace ELNODOR.VDAS.VdasPlus {
     /// </summary>
     public class MidPositionValuesVertical : UserControl {
 
-        float lineHeight;
+        // Row height is 1.4 times the font height, giving room for the selection frame. It follows
+        // the font however the control gets it: set, inherited or the default.
+        float lineHeight {
+            get {
+                return FontHeight * 1.4f;
+            }
+        }
         List<TraceParams> traces = new List<TraceParams>();
         TraceParams selectedTrace;
         VdasPlusParams parameters;
@@ -38,6 +44,10 @@ namespace ELNODOR.VDAS.VdasPlus {
         protected override void Dispose(bool disposing) {
             if (disposing && (components != null)) {
                 components.Dispose();
+                // The traces outlive this control, so their handlers are detached from them.
+                foreach (TraceParams tp in traces) {
+                    tp.PropertyChanged -= tp_PropertyChanged;
+                }
                 if (brush != null) {
                     brush.Dispose();
                     brush = null;
@@ -52,8 +62,6 @@ namespace ELNODOR.VDAS.VdasPlus {
             }
             set {
                 base.Font = value;
-                // Row height is 1.4 times the font height, giving room for the selection frame.
-                lineHeight = value.Height * 1.4f;
             }
         }
 
@@ -116,7 +124,8 @@ namespace ELNODOR.VDAS.VdasPlus {
                     selectedTrace.ValueStrTopPos = -1;
                     selectedTrace = null;
                 }
-            } else {
+            }
+            if (selectedTrace == null) {
                 if (traces.Count > 0) {
                     selectedTrace = traces[0];
                 }
@@ -215,7 +224,7 @@ namespace ELNODOR.VDAS.VdasPlus {
             RectangleF rectInform = new RectangleF(Padding.Left, topY,
                DisplayRectangle.Width, lineHeight);
             try {
-                int minW = 0;
+                int minW = 0, shown = 0, onScreen = 0;
                 foreach (TraceParams tp in traces) {
                     RectangleF highlightRect = new RectangleF(2, rectInform.Top, ClientRectangle.Width - 4, lineHeight);
                     // Rows never laid out are drawn whatever the clip is, so they get a position.
@@ -267,6 +276,7 @@ namespace ELNODOR.VDAS.VdasPlus {
                             e.Graphics.DrawString(valuestr, Font, tp.Brush, rectInform, sf);
                             if (valuestr.Length > minW)
                                 minW = valuestr.Length;
+                            shown++;
                             // Only strings longer than 9 characters are measured. If one is too
                             // wide, the control grows and painting stops. The resize clears
                             // renderRect and a full repaint follows at the new width.
@@ -282,13 +292,21 @@ namespace ELNODOR.VDAS.VdasPlus {
                             }
                         }
                     }
+                    if (rectInform.IntersectsWith(ClientRectangle))
+                        onScreen++;
                     rectInform.Offset(0, lineHeight);
                 }
-                // The strip shrinks back to 80 px once every drawn string is under 10 characters.
-                if ((Width > 80) && (minW < 10))
-                    Width = 80;
+                // The strip shrinks back to 80 px once every drawn string is under 10 characters. A
+                // repaint that left rows out cannot tell, so it asks for all of them first.
+                if ((Width > 80) && (minW < 10)) {
+                    if (shown == onScreen)
+                        Width = 80;
+                    else
+                        UpdateValues();
+                }
             } catch {
             }
+            sf.Dispose();
             // Cached block area used for partial repaints and for the mouse hit test. It is
             // cleared on resize and when the trace list changes.
             renderRect = new Rectangle(0, (int)(topY - 1), ClientRectangle.Width,

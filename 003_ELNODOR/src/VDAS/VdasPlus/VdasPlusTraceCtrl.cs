@@ -75,6 +75,9 @@ namespace ELNODOR.VDAS.VdasPlus
             if (mouse.Button == MouseButtons.Right)
             {
                 ContextMenuStrip ctx = new ContextMenuStrip();
+                // Disposed once closed, after the clicked item has run (the item may dispose this
+                // control).
+                ctx.Closed += (s, a) => ctx.BeginInvoke(new MethodInvoker(ctx.Dispose));
                 ctx.Font = this.Font;
                 ctx.ShowImageMargin = false;
                 ctx.ShowCheckMargin = false;
@@ -688,10 +691,10 @@ namespace ELNODOR.VDAS.VdasPlus
                         // is enabled and the source is not the internal digital trigger.
                         i.Visible = (vd != null && vd.Parameters.Mode != VdasPlusParams.ScopeMode.AmortizerShots && vd.Parameters.Sampling.SampleTrigger== SamplingParams.SampleEvent.PersistentSampleClock && ch != null && ch.DisplayTriggerButton && tp.Enabled && vd.Parameters.Trigger.TriggerSrc!= ELNODOR.TriggerBox.Trigger.TriggerSource.InternalDigital);
                         // The icon shows an active edge only when the trigger source is the
-                        // channel this trace is linked to. Otherwise it shows the disabled icon,
-                        // even while the button is visible.
-                        if ((vd.Parameters.Trigger.TriggerSrc == ELNODOR.TriggerBox.Trigger.TriggerSource.Channel1 && this.traceParams.LinkedToCh1) ||
-                            (vd.Parameters.Trigger.TriggerSrc == ELNODOR.TriggerBox.Trigger.TriggerSource.Channel2 && !this.traceParams.LinkedToCh1))
+                        // channel this trace is linked to. Otherwise, or with no graph yet, it shows
+                        // the disabled icon, even while the button is visible.
+                        if (vd != null && ((vd.Parameters.Trigger.TriggerSrc == ELNODOR.TriggerBox.Trigger.TriggerSource.Channel1 && this.traceParams.LinkedToCh1) ||
+                            (vd.Parameters.Trigger.TriggerSrc == ELNODOR.TriggerBox.Trigger.TriggerSource.Channel2 && !this.traceParams.LinkedToCh1)))
                         {
                             if (vd.Parameters.Trigger.TriggerEdge == Edge.Rising)
                             {
