@@ -383,7 +383,7 @@ namespace Tests
                 GridColour = Color.Gray,
             };
             layout.Traces.Add(new VdasPlusTraceMemento { TraceType = TraceType.Channel, ChannelInput = Channel.VdasPlusInput.CHANNEL_A, UniqueID = "A", Name = "Speed", ValuePerVerticalDiv = 2, YOffset = 1, Colour = Color.Red });
-            layout.Traces.Add(new VdasPlusTraceMemento { TraceType = TraceType.PostProcess, ParentUniqueID = "A", UniqueID = "D", Name = "Acceleration", ValuePerVerticalDiv = 50, FilterDerivative = 1, FilterSize = 15, Colour = Color.Lime });
+            layout.Traces.Add(new VdasPlusTraceMemento { TraceType = TraceType.PostProcess, ParentUniqueID = "A", UniqueID = "D", Name = "Acceleration", ValuePerVerticalDiv = 50, FilterDerivative = 1, FilterSize = 15, FilterPolynomial = 4, Colour = Color.Lime });
             layout.Traces.Add(new VdasPlusTraceMemento { TraceType = TraceType.Reference, ParentUniqueID = "A", UniqueID = "R", Name = "Old", ValuePerVerticalDiv = 2, Removed = true });
             // Through a layout file: the memento base class must know the scope mementos.
             var xml = new XmlSerializer(typeof(Memento));
@@ -402,7 +402,7 @@ namespace Tests
             Assert.Equal(1, p.ChannelA.YOffset);
 
             var d = (PostProcessParams)Strip(p.PostProcessors.Single()).TraceParams;
-            Assert.Equal(new object[] { "Acceleration", "D", 1, 15, 50.0 }, new object[] { d.Name, d.UniqueID, d.FilterDerivative, d.FilterSize, d.ValuePerVerticalDiv });
+            Assert.Equal(new object[] { "Acceleration", "D", 1, 15, 4, 50.0 }, new object[] { d.Name, d.UniqueID, d.FilterDerivative, d.FilterSize, d.FilterPolynomial, d.ValuePerVerticalDiv });
             ReferenceTraceParams old = p.ReferenceTraces.Single();
             Assert.True(old.Removed);
             Assert.Equal(3, graph.FlowLayoutPanel.Controls.Count);

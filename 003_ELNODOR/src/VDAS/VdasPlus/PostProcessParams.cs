@@ -40,7 +40,7 @@ namespace ELNODOR.VDAS.VdasPlus
 
         public Channel SourceChannel { get; }
         public ProcessMethod Method { get; }
-        public int FilterPolynomial { get; }
+        public int FilterPolynomial { get; set; }
         /// <summary>0 or -1 smooths; 1 and 2 give the first and second derivative.</summary>
         public int FilterDerivative { get; }
         public int FilterSize { get; private set; }

@@ -190,9 +190,10 @@ namespace ELNODOR.VDAS.VdasPlus
                 }
                 else
                 {
-                    // The filter size is applied only after AddTrace, as the comment above notes;
-                    // AddTrace creates the trace with its own default size.
+                    // The saved polynomial and filter size are applied only after AddTrace, which
+                    // creates the trace with its own defaults; AdjustFilterSize rebuilds the filter.
                     traceParams = vdasPlusGraph.AddTrace(parentVdasPlusTraceCtrl, parentTraceParams, newTraceType, UniqueID);
+                    (traceParams as PostProcessParams).FilterPolynomial = filterPolynomial;
                     (traceParams as PostProcessParams).AdjustFilterSize(filterSize, 0, 0, true);
                 }
             }
