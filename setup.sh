@@ -12,8 +12,8 @@ if [ -n "$need" ]; then
 	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null || exit 1
 fi
 fonts="$HOME/.local/share/fonts"
-if ! cmp -s 003_ELNODOR/src/UI/Resources/ELNODOR_LCD.ttf "$fonts/ELNODOR_LCD.ttf"; then
-	mkdir -p "$fonts" && cp 003_ELNODOR/src/UI/Resources/ELNODOR_LCD.ttf "$fonts/" && fc-cache -f "$fonts" || exit 1
+if ! cmp -s ELNODOR/src/UI/Resources/ELNODOR_LCD.ttf "$fonts/ELNODOR_LCD.ttf"; then
+	mkdir -p "$fonts" && cp ELNODOR/src/UI/Resources/ELNODOR_LCD.ttf "$fonts/" && fc-cache -f "$fonts" || exit 1
 fi
 if ! lpstat -r 2>/dev/null | grep -q "is running"; then
 	/usr/sbin/cupsd
