@@ -20,11 +20,11 @@ namespace ELNODOR.Equations.Functions
 
             if (Inputs.Count == 2)
             {
-                var ceiling = (double) Inputs[1].Calculate();
+                var limit = (double) Inputs[1].Calculate();
                 // With a second argument, a current value at or below it sets the maximum to that
                 // limit.
-                if (currentValue <= ceiling)
-                    max = ceiling;
+                if (currentValue <= limit)
+                    max = limit;
             }
 
             return max;

@@ -20,11 +20,11 @@ namespace ELNODOR.Equations.Functions
 
             if (Inputs.Count == 2)
             {
-                var ceiling = (double) Inputs[1].Calculate();
+                var limit = (double) Inputs[1].Calculate();
                 // With a second argument, a current value at or above it sets the minimum to that
                 // limit.
-                if (currentValue >= ceiling)
-                    min = ceiling;
+                if (currentValue >= limit)
+                    min = limit;
             }
 
             return min;
