@@ -15,8 +15,7 @@ namespace ELNODOR.Equations.Functions
             object input = Inputs[0].Calculate();
             if (input is double)
             {
-                var degrees = (double) input;
-                return Math.Cosh(degrees);
+                return Math.Cosh((double) input);
             }
 
             throw new EquationException("Invalid input to function " + Identifier);

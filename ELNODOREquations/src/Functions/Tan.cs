@@ -15,8 +15,7 @@ namespace ELNODOR.Equations.Functions
             object input = Inputs[0].Calculate();
             if (input is double)
             {
-                var degrees = (double) input;
-                return Math.Tan(degrees);
+                return Math.Tan((double) input);
             }
 
             throw new EquationException("Invalid input to function " + Identifier);

@@ -16,8 +16,7 @@ namespace ELNODOR.Equations.Functions
             object input = Inputs[0].Calculate();
             if (input is double)
             {
-                var degrees = (double) input;
-                return Math.Tanh(degrees);
+                return Math.Tanh((double) input);
             }
 
             throw new EquationException("Invalid input to function " + Identifier);
