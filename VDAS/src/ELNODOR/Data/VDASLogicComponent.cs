@@ -307,7 +307,7 @@ namespace ELNODOR.Data
 			byte[] data = new byte[length];
 			Array.Copy( srcData, 5, data, 0, length );
 
-			dataSrc.NewData( data, devID, (int)devInstance, port );
+			dataSrc.NewData( data, devID, devInstance, port );
 		}
 	}
 }

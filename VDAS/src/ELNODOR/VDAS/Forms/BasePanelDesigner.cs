@@ -26,9 +26,9 @@ namespace ELNODOR.VDAS.Forms
 		/// </summary>
 		public override bool CanParent(Control in_control)
 		{
-			if ((object)in_control is BaseFormPanel | (object)in_control is ELNODOR.UI.Containers.TQPanelGroup) {
+			if (in_control is BaseFormPanel | in_control is ELNODOR.UI.Containers.TQPanelGroup) {
 				return true;
-			} else if ((object)in_control is ELNODOR.UI.TQSplitter | (object)in_control is PictureBox | (object)in_control is TQPanel | (object)in_control is VbPowerPack.BlendPanel) {
+			} else if (in_control is ELNODOR.UI.TQSplitter | in_control is PictureBox | in_control is TQPanel | in_control is VbPowerPack.BlendPanel) {
 				return true;
 			}
 
