@@ -917,7 +917,7 @@ namespace ELNODOR.VDAS.Forms
         {
             // F5 triggers the set-point from any control on the form while the button is shown
             // and enabled.
-            if (e.KeyValue == 0x74 && this.setPointBtn.Visible && this.setPointBtn.Enabled)//F5
+            if (e.KeyCode == Keys.F5 && this.setPointBtn.Visible && this.setPointBtn.Enabled)
             {
                 this.setPointBtn_Click(null, null);
             }
