@@ -529,9 +529,7 @@ namespace AppSelect
 
 			import.GetTypeDefProps( token, buf, Convert.ToUInt32( buf.Length ),
 				out strLen, out pdwTypeDefFlags, out ptkExtends );
-			string result = new string( buf, 0, Convert.ToInt32( strLen ) );
-
-			return result;
+			return new string( buf, 0, Convert.ToInt32( strLen ) );
 		}
 
 		/// <summary>
