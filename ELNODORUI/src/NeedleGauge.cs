@@ -343,13 +343,13 @@ namespace ELNODOR.UI
 			// so the invalidated area fully covers antialiased edges.
 			R				= this.Width * NeedleLengthPct + 2;
 			ShadePct		= Angle1/57.29577951;
-			X2				= Xc - Convert.ToDouble(Math.Cos(ShadePct)*R);
-			Y2				= Yc - Convert.ToDouble(Math.Sin(ShadePct)*R);
+			X2				= Xc - Math.Cos(ShadePct)*R;
+			Y2				= Yc - Math.Sin(ShadePct)*R;
 
 			//Adjust centre a little because we don't join the needle at the middle
 			//of the hub. We tuck it under to give a stronger 3D appearance
-			Xc += Convert.ToDouble(Math.Cos(ShadePct)*3);
-			Yc += Convert.ToDouble(Math.Sin(ShadePct)*3);
+			Xc += Math.Cos(ShadePct)*3;
+			Yc += Math.Sin(ShadePct)*3;
 			
 
 			//Calculate ends of needle
@@ -360,14 +360,14 @@ namespace ELNODOR.UI
 			// The direction at right angles to the needle, used to offset both sides from its
 			// axis.
 			E				= Angle1-90;
-			Xd1				= Xc - Convert.ToDouble(Math.Cos(E/57.29577951)*(B+3));
-			Yd1				= Yc - Convert.ToDouble(Math.Sin(E/57.29577951)*(B+3));
-			Xd2 			= Xc + Convert.ToDouble(Math.Cos(E/57.29577951)*(B+3));
-			Yd2 			= Yc + Convert.ToDouble(Math.Sin(E/57.29577951)*(B+3));
-			Xd3				= X2 - Convert.ToDouble(Math.Cos(E/57.29577951)*(B+3));
-			Yd3				= Y2 - Convert.ToDouble(Math.Sin(E/57.29577951)*(B+3));
-			X3				= X2 + Convert.ToDouble(Math.Cos(E/57.29577951)*(B+3));
-			Y3				= Y2 + Convert.ToDouble(Math.Sin(E/57.29577951)*(B+3));
+			Xd1				= Xc - Math.Cos(E/57.29577951)*(B+3);
+			Yd1				= Yc - Math.Sin(E/57.29577951)*(B+3);
+			Xd2 			= Xc + Math.Cos(E/57.29577951)*(B+3);
+			Yd2 			= Yc + Math.Sin(E/57.29577951)*(B+3);
+			Xd3				= X2 - Math.Cos(E/57.29577951)*(B+3);
+			Yd3				= Y2 - Math.Sin(E/57.29577951)*(B+3);
+			X3				= X2 + Math.Cos(E/57.29577951)*(B+3);
+			Y3				= Y2 + Math.Sin(E/57.29577951)*(B+3);
 
 			//Create needle paths
 			ExpandedNeedlePath.AddLine((float)Xd1,(float)Yd1,(float)Xd3,(float)Yd3);
@@ -404,8 +404,8 @@ namespace ELNODOR.UI
 			Angle1			= m_SweepAngle/(m_Max-m_Min) * Diff + Zero;
 			R				= this.Width * NeedleLengthPct;
 			C				= Angle1 / 57.29577951; // convert to radians
-			X2				= Xc - Convert.ToDouble(Math.Cos(C)*R);
-			Y2				= Yc - Convert.ToDouble(Math.Sin(C)*R);
+			X2				= Xc - Math.Cos(C)*R;
+			Y2				= Yc - Math.Sin(C)*R;
 
 			//Calculate ends of needle
 			B				= (double)m_NeedleThickness/2;
@@ -415,15 +415,15 @@ namespace ELNODOR.UI
 			// C is reused here for the perpendicular direction. The needle's own angle is no
 			// longer needed.
 			C				= (Angle1-90)/57.29577951;
-			Xd1				= Xc - Convert.ToDouble(Math.Cos(C)*B);
-			Yd1				= Yc - Convert.ToDouble(Math.Sin(C)*B);
-			Xd2 			= Xc + Convert.ToDouble(Math.Cos(C)*B);
-			Yd2 			= Yc + Convert.ToDouble(Math.Sin(C)*B);
+			Xd1				= Xc - Math.Cos(C)*B;
+			Yd1				= Yc - Math.Sin(C)*B;
+			Xd2 			= Xc + Math.Cos(C)*B;
+			Yd2 			= Yc + Math.Sin(C)*B;
 
-			Xd3				= X2 - Convert.ToDouble(Math.Cos(C)*B);
-			Yd3				= Y2 - Convert.ToDouble(Math.Sin(C)*B);
-			X3				= X2 + Convert.ToDouble(Math.Cos(C)*B);
-			Y3				= Y2 + Convert.ToDouble(Math.Sin(C)*B);
+			Xd3				= X2 - Math.Cos(C)*B;
+			Yd3				= Y2 - Math.Sin(C)*B;
+			X3				= X2 + Math.Cos(C)*B;
+			Y3				= Y2 + Math.Sin(C)*B;
 
 			//Create needle paths
 			if ((int)m_NeedleStyle==(int)NeedleStyles.Straight)
@@ -801,14 +801,14 @@ namespace ELNODOR.UI
 					StartRad = Angle3/57.29577951;
 					EndRad = Angle4/57.29577951;
 
-					StartPt.X = (float)(Xc - Convert.ToDouble(Math.Cos(StartRad)*Radius2));
-					StartPt.Y = (float)(Yc - Convert.ToDouble(Math.Sin(StartRad)*Radius2));
-					EndPt.X = (float)(Xc - Convert.ToDouble(Math.Cos(StartRad)*Radius));
-					EndPt.Y = (float)(Yc - Convert.ToDouble(Math.Sin(StartRad)*Radius));
-					EndPt2.X = (float)(Xc - Convert.ToDouble(Math.Cos(EndRad)*Radius2));
-					EndPt2.Y = (float)(Yc - Convert.ToDouble(Math.Sin(EndRad)*Radius2));
-					StartPt2.X = (float)(Xc - Convert.ToDouble(Math.Cos(EndRad)*Radius));
-					StartPt2.Y = (float)(Yc - Convert.ToDouble(Math.Sin(EndRad)*Radius));
+					StartPt.X = (float)(Xc - Math.Cos(StartRad)*Radius2);
+					StartPt.Y = (float)(Yc - Math.Sin(StartRad)*Radius2);
+					EndPt.X = (float)(Xc - Math.Cos(StartRad)*Radius);
+					EndPt.Y = (float)(Yc - Math.Sin(StartRad)*Radius);
+					EndPt2.X = (float)(Xc - Math.Cos(EndRad)*Radius2);
+					EndPt2.Y = (float)(Yc - Math.Sin(EndRad)*Radius2);
+					StartPt2.X = (float)(Xc - Math.Cos(EndRad)*Radius);
+					StartPt2.Y = (float)(Yc - Math.Sin(EndRad)*Radius);
 
 					MyPath.AddLine(StartPt,EndPt);
 					// GDI+ measures arc angles clockwise from the positive x axis, but gauge angle
@@ -850,10 +850,10 @@ namespace ELNODOR.UI
 					while (Angle3 <= Angle2)
 					{
 						C				= Angle3/57.29577951;
-						X2				= Xc - Convert.ToDouble(Math.Cos(C)*R);
-						Y2				= Yc - Convert.ToDouble(Math.Sin(C)*R);
-						Xd1				= Xc - Convert.ToDouble(Math.Cos(C)*Radius);
-						Yd1				= Yc - Convert.ToDouble(Math.Sin(C)*Radius);
+						X2				= Xc - Math.Cos(C)*R;
+						Y2				= Yc - Math.Sin(C)*R;
+						Xd1				= Xc - Math.Cos(C)*Radius;
+						Yd1				= Yc - Math.Sin(C)*Radius;
 
 						g.DrawLine(p,(float)X2,(float)Y2,(float)Xd1,(float)Yd1);
 						Angle3 += MinorIndex;
@@ -875,8 +875,8 @@ namespace ELNODOR.UI
 					while (Angle3 <= Angle2)
 					{
 						C				= Angle3/57.29577951;
-						X2				= Xc - Convert.ToDouble(Math.Cos(C)*R);
-						Y2				= Yc - Convert.ToDouble(Math.Sin(C)*R);
+						X2				= Xc - Math.Cos(C)*R;
+						Y2				= Yc - Math.Sin(C)*R;
 
 						//Generate index circles
 						g.FillEllipse(sb,(float)(X2-CircleThickness),(float)(Y2-CircleThickness),m_MinorIndexThickness,m_MinorIndexThickness);
@@ -909,10 +909,10 @@ namespace ELNODOR.UI
 					while (Angle3 <= Angle2)
 					{
 						C				= Angle3/57.29577951;
-						X2				= Xc - Convert.ToDouble(Math.Cos(C)*R);
-						Y2				= Yc - Convert.ToDouble(Math.Sin(C)*R);
-						Xd1				= Xc - Convert.ToDouble(Math.Cos(C)*Radius);
-						Yd1				= Yc - Convert.ToDouble(Math.Sin(C)*Radius);
+						X2				= Xc - Math.Cos(C)*R;
+						Y2				= Yc - Math.Sin(C)*R;
+						Xd1				= Xc - Math.Cos(C)*Radius;
+						Yd1				= Yc - Math.Sin(C)*Radius;
 
 						g.DrawLine(p,(float)X2,(float)Y2,(float)Xd1,(float)Yd1);
 
@@ -931,8 +931,8 @@ namespace ELNODOR.UI
 					while (Angle3 <= Angle2)
 					{
 						C				= Angle3/57.29577951;
-						X2				= Xc - Convert.ToDouble(Math.Cos(C)*R);
-						Y2				= Yc - Convert.ToDouble(Math.Sin(C)*R);
+						X2				= Xc - Math.Cos(C)*R;
+						Y2				= Yc - Math.Sin(C)*R;
 
 						g.FillEllipse(sb,(float)(X2-CircleThickness),(float)(Y2-CircleThickness),m_MajorIndexThickness,m_MajorIndexThickness);
 
@@ -973,8 +973,8 @@ namespace ELNODOR.UI
 					SizeF size = g.MeasureString(numberText,m_MajorIndexTextFont);
 
 					C				= Angle3/57.29577951;
-					X2				= Xc - Convert.ToDouble(Math.Cos(C)*R);
-					Y2				= Yc - Convert.ToDouble(Math.Sin(C)*R);
+					X2				= Xc - Math.Cos(C)*R;
+					Y2				= Yc - Math.Sin(C)*R;
 					g.DrawString(numberText,m_MajorIndexTextFont,sb,
 						(float)(X2 - size.Width/2),
 						(float)(Y2 - size.Height/2));
