@@ -284,7 +284,7 @@ namespace ELNODOR.UI
 			//Calculate what the diameter of the gauge will be based upon the control
 			//being 5/11 the size of its width. Use this diameter to calculate how much
 			//extra height is needed to show the full arc.
-			double diameter = (double)(((double)((this.Width/11)*5)));
+			double diameter = (this.Width/11)*5;
 			if (m_SweepAngle > 180)
 			{
 				if (m_Shape == Shapes.Rectangular)
@@ -426,7 +426,7 @@ namespace ELNODOR.UI
 			Y3				= Y2 + Math.Sin(C)*B;
 
 			//Create needle paths
-			if ((int)m_NeedleStyle==(int)NeedleStyles.Straight)
+			if (m_NeedleStyle==NeedleStyles.Straight)
 			{
 				NeedlePath1.AddLine((float)Xd1,(float)Yd1,(float)Xd3,(float)Yd3);
 				NeedlePath1.AddLine((float)Xd3,(float)Yd3,(float)X2,(float)Y2);
@@ -504,13 +504,13 @@ namespace ELNODOR.UI
             // 0.45, 135 gives 0, and 180 gives 0.495.
             double retVal = 0.0;
 			if (angle >=45 && angle <= 135 )
-				retVal = (double)(135 - angle)/100;
+				retVal = (135 - angle)/100;
 			else if(angle > 135 && angle <= 225)
-				retVal = (double)(100 - (225 - angle)) / 100 * (1 - 0.1);
+				retVal = (100 - (225 - angle)) / 100 * (1 - 0.1);
 			else if (angle < 45)
-				retVal = (double)(100 - (45-angle)) / 100 * (1 - 0.1);
+				retVal = (100 - (45-angle)) / 100 * (1 - 0.1);
 			else //angle >225
-                retVal = ((double)(225 + 135) - angle)/100;
+                retVal = ((225 + 135) - angle)/100;
 
             return retVal;
 		}
@@ -631,7 +631,7 @@ namespace ELNODOR.UI
 						// Starts one pixel above the centre line, so the rectangle overlaps the
 						// pie below it.
 						rect.Y = (int)Yc-1;
-						rect.Width = (int)this.Width;
+						rect.Width = this.Width;
 						rect.Height = this.Height - (int)Yc;
 						g.FillRectangle(bg, rect);
 					}
@@ -780,8 +780,8 @@ namespace ELNODOR.UI
 				GraphicsPath MyPath;
 				
 				// Zones fill the band between the inner and outer rings.
-				Radius = 	(double)(this.Width*(double)(wideRing));
-				Radius2 = 	(double)(this.Width*(double)(slimRing));
+				Radius = 	this.Width*wideRing;
+				Radius2 = 	this.Width*slimRing;
 				StartPt = new PointF(0,0);
 				EndPt = new PointF(0,0);
 				StartPt2 = new PointF(0,0);
@@ -834,11 +834,11 @@ namespace ELNODOR.UI
 				// always ends.
 				double MinorIndex = m_SweepAngle/(m_Max-m_Min)*m_MinorIndexRange;
 				
-				if ((int)m_IndexType == (int)IndexTypes.Lines)
+				if (m_IndexType == IndexTypes.Lines)
 				{
 					Pen p;
-					Radius			= (double)(this.Width*(double)(wideRing));
-					R				= Radius-(double)(this.Width*MinorIndexRatio);
+					Radius			= this.Width*wideRing;
+					R				= Radius-this.Width*MinorIndexRatio;
 					if (scaleDimensions)
 						p = new Pen(m_MinorIndexColor, (float)(m_MinorIndexThickness *
 							(1f * this.Width / scaleWidth)));
@@ -860,11 +860,11 @@ namespace ELNODOR.UI
 					}
 					p.Dispose();
 				}
-				else if ((int)m_IndexType == (int)IndexTypes.Circles)
+				else if (m_IndexType == IndexTypes.Circles)
 				{
 					// Circles sit halfway between the outer and inner ring radii. With rings of
 					// 0.41 and 0.35 they sit at 0.38 of the width.
-					R				= (double)(this.Width*((wideRing-((wideRing - slimRing)/2))));
+					R				= this.Width*(wideRing-((wideRing - slimRing)/2));
 					// Integer halving, so thickness 3 centres by 1 px. Circle sizes are not scaled
 					// by ScaleDimensions.
 					double CircleThickness = (double)(m_MinorIndexThickness/2);
@@ -887,15 +887,15 @@ namespace ELNODOR.UI
 			}
 
 			//Major Indexer
-			if ((double)m_MajorIndexThickness>0)
+			if (m_MajorIndexThickness>0)
 			{
 				double MajorIndex = m_SweepAngle/(m_Max-m_Min)*m_MajorIndexRange;
 				
-				if ((int)m_IndexType==(int)IndexTypes.Lines)
+				if (m_IndexType==IndexTypes.Lines)
 				{
 					Pen p;
-					Radius			= (double)(this.Width*(double)(wideRing));
-					R				= Radius-(double)(this.Width*MajorIndexRatio);
+					Radius			= this.Width*wideRing;
+					R				= Radius-this.Width*MajorIndexRatio;
 
 					if (scaleDimensions)
 						p = new Pen(m_MajorIndexColor, (float)(m_MajorIndexThickness *
@@ -920,9 +920,9 @@ namespace ELNODOR.UI
 					}
 					p.Dispose();
 				}
-				else if ((int)m_IndexType==(int)IndexTypes.Circles)
+				else if (m_IndexType==IndexTypes.Circles)
 				{
-					R				= (double)(this.Width*((wideRing-((wideRing - slimRing)/2))));
+					R				= this.Width*(wideRing-((wideRing - slimRing)/2));
 					double CircleThickness = (double)(m_MajorIndexThickness/2);
 
 					SolidBrush sb = new SolidBrush(this.MajorIndexColor); 
@@ -943,7 +943,7 @@ namespace ELNODOR.UI
 			}
 
 			//Text values for the major indexer
-			if ((double)MajorIndexInterval>0 && ShowMajorIndexText)
+			if (MajorIndexInterval>0 && ShowMajorIndexText)
 			{
 				double MajorIndex = m_SweepAngle/(m_Max-m_Min)*m_MajorIndexRange;
 				double RingPct;
@@ -957,7 +957,7 @@ namespace ELNODOR.UI
 				// 180.
 				double PosCountMax = m_SweepAngle / MajorIndex;
 				double inc = dist / PosCountMax;
-				double number = (double)m_Min;
+				double number = m_Min;
 				R				= this.Width*RingPct;
 
 				SolidBrush sb = new SolidBrush(this.MajorIndexTextColor);
@@ -989,7 +989,7 @@ namespace ELNODOR.UI
 			{
 				//Arc behind indexer
 				Pen p;
-				R				= (double)(this.Width*wideRing);
+				R				= this.Width*wideRing;
 
 				if (scaleDimensions)
 					p = new Pen(m_OuterArcColor, (float)(m_OuterArcThickness *
@@ -1013,7 +1013,7 @@ namespace ELNODOR.UI
 			{
 				//Inner arc
 				Pen p;
-				R				= (double)(this.Width*slimRing);
+				R				= this.Width*slimRing;
 
 				if (scaleDimensions)
 					p = new Pen(m_InnerArcColor, (float)(m_InnerArcThickness *
@@ -1135,7 +1135,7 @@ namespace ELNODOR.UI
 					// Aims for about ten major divisions, rounded to one significant digit. Range
 					// 180 gives 18, formatted as "2e+001", so the interval is 20. Range 0.37 gives
 					// 0.037, "4e-002", so the interval is 0.04.
-					double majorInterval = (double)((m_Max - m_Min) / 10) ;
+					double majorInterval = (m_Max - m_Min) / 10 ;
 					// ToLower makes sure IndexOf finds the exponent marker whatever case the
 					// format produced.
 					string exponential = majorInterval.ToString("e0").ToLower() ;
@@ -1277,7 +1277,7 @@ namespace ELNODOR.UI
 				// Limited to 0..50. Zero hides the hub.
 				if (value < 0)
 					m_HubDiameterPct = 0;
-				else if ((int)value > 50)
+				else if (value > 50)
 					m_HubDiameterPct = 50;
 				else
 					m_HubDiameterPct = value;
@@ -1324,7 +1324,7 @@ namespace ELNODOR.UI
 			{
 				if (value < 1)
 					m_InnerArcDiameterPct = 1;
-				else if ((int)value > 100)
+				else if (value > 100)
 					m_InnerArcDiameterPct = 100;
 				else
 					m_InnerArcDiameterPct = value;
@@ -1341,7 +1341,7 @@ namespace ELNODOR.UI
 			get {return m_InnerArcThickness;}
 			set
 			{
-				if ((int)value >= 0)
+				if (value >= 0)
 					m_InnerArcThickness = value;
 				else
 					m_InnerArcThickness = 0;
@@ -1393,7 +1393,7 @@ namespace ELNODOR.UI
 			{
 				if (value < 1)
 					m_MajorIndexLengthPct = 1;
-				else if ((int)value > 100)
+				else if (value > 100)
 					m_MajorIndexLengthPct = 100;
 				else
 					m_MajorIndexLengthPct = value;
@@ -1426,7 +1426,7 @@ namespace ELNODOR.UI
 			{
 				if (value < 1)
 					m_MajorIndexTextDiameterPct = 1;
-				else if ((int)value > 100)
+				else if (value > 100)
 					m_MajorIndexTextDiameterPct = 100;
 				else
 					m_MajorIndexTextDiameterPct = value;
@@ -1445,7 +1445,7 @@ namespace ELNODOR.UI
 			{
 				// fontSize keeps the unscaled base size. The getter returns the scaled font, so
 				// assigning it back here makes that scaled size the new base.
-				fontSize = (float)value.Size;
+				fontSize = value.Size;
 				m_MajorIndexTextFont = value;
 				CalcDimensionsForFit();
 				this.Invalidate();
@@ -1461,7 +1461,7 @@ namespace ELNODOR.UI
 			get {return m_MajorIndexThickness;}
 			set
 			{
-				if ((int)value >= 0)
+				if (value >= 0)
 					m_MajorIndexThickness = value;
 				else
 					m_MajorIndexThickness = 0;
@@ -1568,7 +1568,7 @@ namespace ELNODOR.UI
 			{
 				if (value < 1)
 					m_MinorIndexLengthPct = 1;
-				else if ((int)value > 100)
+				else if (value > 100)
 					m_MinorIndexLengthPct = 100;
 				else
 					m_MinorIndexLengthPct = value;
@@ -1585,7 +1585,7 @@ namespace ELNODOR.UI
 			get {return m_MinorIndexThickness;}
 			set
 			{
-				if ((int)value >= 0)
+				if (value >= 0)
 					m_MinorIndexThickness = value;
 				else
 					m_MinorIndexThickness = 0;
@@ -1618,9 +1618,9 @@ namespace ELNODOR.UI
 			{
 				// Limited to 1..50. Ignored while AutoCalcDimensions is true, when
 				// fit_NeedleLengthPct is used instead.
-				if ((int)value < 1)
+				if (value < 1)
 					m_NeedleLengthPct = 1;
-				else if ((int)value > 50)
+				else if (value > 50)
 					m_NeedleLengthPct = 50;
 				else
 					m_NeedleLengthPct = value;
@@ -1652,7 +1652,7 @@ namespace ELNODOR.UI
 			set
 			{
 				// At least 2, so the needle always has width.
-				if ((int)value < 2)
+				if (value < 2)
 					m_NeedleThickness = 2;
 				else
 					m_NeedleThickness = value;
@@ -1686,7 +1686,7 @@ namespace ELNODOR.UI
 				// Used only while AutoCalcDimensions is false.
 				if (value < 1)
 					m_OuterArcDiameterPct = 1;
-				else if ((int)value > 100)
+				else if (value > 100)
 					m_OuterArcDiameterPct = 100;
 				else
 					m_OuterArcDiameterPct = value;
@@ -1753,9 +1753,9 @@ namespace ELNODOR.UI
 			{
 				// Limited to 20..270 degrees. Every sweep above 180 adds extra height through
 				// CalcExtraHeight.
-				if ((int)value < 20)
+				if (value < 20)
 					m_SweepAngle = 20;
-				else if ((int)value > 270)
+				else if (value > 270)
 					m_SweepAngle = 270;
 				else
 					m_SweepAngle = value;
