@@ -314,7 +314,7 @@ namespace ELNODOR.UI
 		/// </summary>
 		private void CalculateExpandedNeedlePath()
 		{
-			double Zero, Diff, R, B, ShadePct, E;
+			double Zero, Diff, R, B, NeedleRad, E;
 			double Xc, Yc, Angle1;
 			double Xd1, Yd1, X2, Y2, Xd2, Yd2;
 			double Y3, X3, Xd3, Yd3;
@@ -342,14 +342,14 @@ namespace ELNODOR.UI
 			// Two pixels longer than the real needle, and three pixels wider on each side below,
 			// so the invalidated area fully covers antialiased edges.
 			R				= this.Width * NeedleLengthPct + 2;
-			ShadePct		= Angle1/57.29577951;
-			X2				= Xc - Math.Cos(ShadePct)*R;
-			Y2				= Yc - Math.Sin(ShadePct)*R;
+			NeedleRad		= Angle1/57.29577951;
+			X2				= Xc - Math.Cos(NeedleRad)*R;
+			Y2				= Yc - Math.Sin(NeedleRad)*R;
 
 			//Adjust centre a little because we don't join the needle at the middle
 			//of the hub. We tuck it under to give a stronger 3D appearance
-			Xc += Math.Cos(ShadePct)*3;
-			Yc += Math.Sin(ShadePct)*3;
+			Xc += Math.Cos(NeedleRad)*3;
+			Yc += Math.Sin(NeedleRad)*3;
 			
 
 			//Calculate ends of needle
@@ -571,17 +571,17 @@ namespace ELNODOR.UI
 			Angle2				= Zero+m_SweepAngle; 
 			Xc					= (double)this.Width/2;
 			Yc					= (double)this.Width/2-borderBottom;
-			double wideRing;
-			double slimRing;
+			double outerRing;
+			double innerRing;
 			if (autoCalcDimensions)
 			{
-				wideRing			= (double)(fit_OuterArcDiameterPct)/100/2;
-				slimRing			= (double)(fit_InnerArcDiameterPct)/100/2;
+				outerRing			= (double)(fit_OuterArcDiameterPct)/100/2;
+				innerRing			= (double)(fit_InnerArcDiameterPct)/100/2;
 			}
 			else
 			{
-				wideRing			= (double)(m_OuterArcDiameterPct)/100/2;
-				slimRing			= (double)(m_InnerArcDiameterPct)/100/2;
+				outerRing			= (double)(m_OuterArcDiameterPct)/100/2;
+				innerRing			= (double)(m_InnerArcDiameterPct)/100/2;
 			}
 			MajorIndexRatio		= (double)(m_MajorIndexLengthPct)/100;
 			MinorIndexRatio		= (double)(m_MinorIndexLengthPct)/100;
@@ -780,8 +780,8 @@ namespace ELNODOR.UI
 				GraphicsPath MyPath;
 				
 				// Zones fill the band between the inner and outer rings.
-				Radius = 	this.Width*wideRing;
-				Radius2 = 	this.Width*slimRing;
+				Radius = 	this.Width*outerRing;
+				Radius2 = 	this.Width*innerRing;
 				StartPt = new PointF(0,0);
 				EndPt = new PointF(0,0);
 				StartPt2 = new PointF(0,0);
@@ -837,7 +837,7 @@ namespace ELNODOR.UI
 				if (m_IndexType == IndexTypes.Lines)
 				{
 					Pen p;
-					Radius			= this.Width*wideRing;
+					Radius			= this.Width*outerRing;
 					R				= Radius-this.Width*MinorIndexRatio;
 					if (scaleDimensions)
 						p = new Pen(m_MinorIndexColor, (float)(m_MinorIndexThickness *
@@ -864,7 +864,7 @@ namespace ELNODOR.UI
 				{
 					// Circles sit halfway between the outer and inner ring radii. With rings of
 					// 0.41 and 0.35 they sit at 0.38 of the width.
-					R				= this.Width*(wideRing-((wideRing - slimRing)/2));
+					R				= this.Width*(outerRing-((outerRing - innerRing)/2));
 					// Integer halving, so thickness 3 centres by 1 px. Circle sizes are not scaled
 					// by ScaleDimensions.
 					double CircleThickness = (double)(m_MinorIndexThickness/2);
@@ -894,7 +894,7 @@ namespace ELNODOR.UI
 				if (m_IndexType==IndexTypes.Lines)
 				{
 					Pen p;
-					Radius			= this.Width*wideRing;
+					Radius			= this.Width*outerRing;
 					R				= Radius-this.Width*MajorIndexRatio;
 
 					if (scaleDimensions)
@@ -922,7 +922,7 @@ namespace ELNODOR.UI
 				}
 				else if (m_IndexType==IndexTypes.Circles)
 				{
-					R				= this.Width*(wideRing-((wideRing - slimRing)/2));
+					R				= this.Width*(outerRing-((outerRing - innerRing)/2));
 					double CircleThickness = (double)(m_MajorIndexThickness/2);
 
 					SolidBrush sb = new SolidBrush(this.MajorIndexColor); 
@@ -985,11 +985,11 @@ namespace ELNODOR.UI
 				sb.Dispose();
 			}
 
-			if (m_OuterArcThickness > 0 && wideRing > 0)
+			if (m_OuterArcThickness > 0 && outerRing > 0)
 			{
 				//Arc behind indexer
 				Pen p;
-				R				= this.Width*wideRing;
+				R				= this.Width*outerRing;
 
 				if (scaleDimensions)
 					p = new Pen(m_OuterArcColor, (float)(m_OuterArcThickness *
@@ -1009,11 +1009,11 @@ namespace ELNODOR.UI
 				p.Dispose();
 			}
 				
-			if (m_InnerArcThickness > 0 && slimRing > 0)
+			if (m_InnerArcThickness > 0 && innerRing > 0)
 			{
 				//Inner arc
 				Pen p;
-				R				= this.Width*slimRing;
+				R				= this.Width*innerRing;
 
 				if (scaleDimensions)
 					p = new Pen(m_InnerArcColor, (float)(m_InnerArcThickness *
