@@ -1916,12 +1916,12 @@ namespace ELNODOR.UI
 
 			// Labels are measured with as many decimals as they will be drawn with. Exponent 2
 			// gives "N2", and 0 keeps the default ToString.
-			string integerFormat = "";
+			string labelFormat = "";
 			if (this.intervalExponent > 0)
-				integerFormat = "N" + this.intervalExponent.ToString();
-			string text = this.Minimum.ToString(integerFormat);
+				labelFormat = "N" + this.intervalExponent.ToString();
+			string text = this.Minimum.ToString(labelFormat);
 			float minOffset = g.MeasureString(text, m_MajorIndexTextFont).Width;
-			text = this.Maximum.ToString(integerFormat);
+			text = this.Maximum.ToString(labelFormat);
 			minOffset = Math.Max(minOffset, g.MeasureString(text, m_MajorIndexTextFont).Width);
 
 			double offsetPercent;
