@@ -191,10 +191,10 @@ namespace ELNODOR.VDAS.Forms
             // The handler resets the filter each time comms start.
             GT_Logic.OnStartingComms += new EventHandler(GT_Logic_OnStartingComms);
 
-            string exeName = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+            string exeFolder = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
             // The help file is expected in the executable's folder, and the data source uses the
             // same path.
-            helpProvider.HelpNamespace = exeName + "\\GT_Help.chm";
+            helpProvider.HelpNamespace = exeFolder + "\\GT_Help.chm";
             tqDataSource1.HelpFile = helpProvider.HelpNamespace;
 
             // The rig diagram is loaded from a zip looked up by this assembly's name. It must
