@@ -463,8 +463,8 @@ namespace ELNODOR.VDAS.Forms
             // 
             // GT_Logic
             // 
-            ((ELNODOR.Data.TQLogicComponent)(this.GT_Logic)).CommsComponent = null;
-            ((ELNODOR.Data.TQLogicComponent)(this.GT_Logic)).DataSource = null;
+            this.GT_Logic.CommsComponent = null;
+            this.GT_Logic.DataSource = null;
             // 
             // baseFormPanel1
             // 
