@@ -956,7 +956,7 @@ namespace ELNODOR.Data
 
             object dataValue = new object();
             dataValue = DBNull.Value;
-			bool koMode = false;
+			bool updated = false;
 
 			int currentOffset = dataByteOffset ; 
 			
@@ -1027,7 +1027,7 @@ namespace ELNODOR.Data
 							dataValue = val * dataMultiplier / 3276.8;
                             valueBeforeShift = (double)dataValue;
                             dataValue = (double)dataValue + dataOffset;
-                            koMode = true;
+                            updated = true;
 							break;
 						case DataValueType.Regular:
 							// The top bit of the field marks a negative value, except when
@@ -1116,7 +1116,7 @@ namespace ELNODOR.Data
                                 else 
                                     overUnderRangeCondition = OverUnderRange.Safe;
                             }
-							koMode = true;
+							updated = true;
 							break;
 
 						case DataValueType.PicBasic32bit:
@@ -1167,19 +1167,19 @@ namespace ELNODOR.Data
                             valueBeforeShift = (double)dataValue;
                             dataValue = (double)dataValue + dataOffset;
 
-							koMode = true;
+							updated = true;
                             #endregion
 							break;
 						case DataValueType.Mitutoyo:
 							#region Mitutoyo SPC Calipers
-							double mtyYYds = 0;
+							double mtyReading = 0;
 							// Bits 36–51 of the 52-bit frame. Only 0xFFFF is treated as a reading.
 							// One other pattern keeps the previous value, and anything else gives
 							// null.
-							ushort mtySign = (ushort)((rawData >> 36) & (ushort)0xFFFF);
-							if(mtySign != 0xFFFF)
+							ushort mtyHeader = (ushort)((rawData >> 36) & (ushort)0xFFFF);
+							if(mtyHeader != 0xFFFF)
 							{
-								if(mtySign == 0xBFFF)
+								if(mtyHeader == 0xBFFF)
 								{
 									dataValue = oldValue;
 								}
@@ -1200,7 +1200,7 @@ namespace ELNODOR.Data
 							// Example: 2 gives a divisor of 100.
 							mtyTemp = (byte)(rawData & 0x0F);
 							mtyTemp = MitutoyoReverseNibble(mtyTemp);
-							double dividend =  Math.Pow(10, mtyTemp);
+							double divisor =  Math.Pow(10, mtyTemp);
 							if(mtyIsIn)
 							{
 								// Inch readings show two fewer decimals because they are
@@ -1217,7 +1217,7 @@ namespace ELNODOR.Data
 								rawData>>=4;
 								mtyTemp = (byte)(rawData & 0x0F);
 								mtyTemp = MitutoyoReverseNibble(mtyTemp);
-								mtyYYds += (Math.Pow(10, i)*mtyTemp);
+								mtyReading += (Math.Pow(10, i)*mtyTemp);
 							}
 							rawData>>=4;
 							// A nonzero nibble after the digits marks the value negative.
@@ -1231,7 +1231,7 @@ namespace ELNODOR.Data
 							{
 								// All six digits at 9 is the caliper's out-of-range reading. The
 								// sign nibble chooses under or over.
-								if(mtyYYds == 999999)
+								if(mtyReading == 999999)
 								{
 									if(isNegative)
 									{
@@ -1255,22 +1255,22 @@ namespace ELNODOR.Data
 									overUnderRangeCondition = OverUnderRange.Safe;
 								}
 							}
-							mtyYYds /= dividend;
+							mtyReading /= divisor;
 							if(mtyIsIn)
-								mtyYYds *= 25.4;
+								mtyReading *= 25.4;
 							if(isNegative)
 							{
-								dataValue = (mtyYYds * -1 * dataMultiplier) + dataOffset;
+								dataValue = (mtyReading * -1 * dataMultiplier) + dataOffset;
 							}
 							else
 							{
-								dataValue = (mtyYYds * dataMultiplier) + dataOffset;
+								dataValue = (mtyReading * dataMultiplier) + dataOffset;
 							}
-							koMode = true;
+							updated = true;
 							#endregion
 							break;
 						default:
-							koMode = false;
+							updated = false;
 							break;
 					}
 				}
@@ -1298,11 +1298,11 @@ namespace ELNODOR.Data
 					dataValue = ProcessNewData(this, dataValue); // call back to user 
 					// Any subscriber makes the sample count as processed, even when the value type
 					// was unrecognised.
-					koMode = true;
+					updated = true;
 				}
 
 				row[this] = dataValue;
-				return koMode;
+				return updated;
 
 			}
 			catch
