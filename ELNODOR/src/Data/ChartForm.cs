@@ -780,7 +780,7 @@ namespace ELNODOR.Data
 					}
 					if (assignIndex)
 					{
-						toolStripComboBox1.ComboBox.SelectedIndex = (int) this.dataSource.DataSeriesCollection.ActiveSeriesIndex;
+						toolStripComboBox1.ComboBox.SelectedIndex = this.dataSource.DataSeriesCollection.ActiveSeriesIndex;
 						this.Text = "Chart - " + dataSource.ActiveSeries.SeriesName;
 					}
 				}

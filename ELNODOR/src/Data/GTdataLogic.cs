@@ -121,7 +121,7 @@ namespace ELNODOR.Data
 				}
 				else if ((waiting == waitingForDataEnum.waitingForVersion) && (inBuffer[newPos]=='m') && (newChars - i >= 8))
 				{
-					if ((inBuffer[(newPos+1) & BufferMask] == 0xa9) && (inBuffer[(newPos+2) & BufferMask] == (char)0xf))
+					if ((inBuffer[(newPos+1) & BufferMask] == 0xa9) && (inBuffer[(newPos+2) & BufferMask] == 0xf))
 					{
 						// With the options dialog open the unit is only reported; otherwise it is
 						// configured and sampling restarts.
@@ -192,7 +192,7 @@ namespace ELNODOR.Data
 
 					i = -1;
 
-					dataSrc.NewData( buff, 1, (short)0, (short)0 );
+					dataSrc.NewData( buff, 1, 0, 0 );
 				}
 				else
 				{

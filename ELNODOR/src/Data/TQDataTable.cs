@@ -122,7 +122,7 @@ namespace ELNODOR.Data
                 f.ExportValue = true;
                 // Default sample interval for trace tables, read with the "s" units in
                 // IntervalUnits.
-                f.DefaultValue = (double)0.00004;
+                f.DefaultValue = 0.00004;
                 this.Columns.Add(f);
 
                 f = new TQField();

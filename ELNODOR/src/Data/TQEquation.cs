@@ -236,17 +236,17 @@ namespace ELNODOR.Data
                 // PreShiftValue keeps the raw result before the offset. For a result of 10 and a
                 // DataOffset of 0.5, the cell first gets 10.5.
                 parentField.PreShiftValue = (double)equation.Calculate();
-                parentField.Table.Rows[0][(DataColumn)parentField] = parentField.PreShiftValue + parentField.DataOffset;
+                parentField.Table.Rows[0][parentField] = parentField.PreShiftValue + parentField.DataOffset;
                 // The value returned by the ProcessNewData handlers replaces the offset value in
                 // the cell.
-                parentField.Table.Rows[0][(DataColumn)parentField] = parentField.FireProcessNewData(parentField.Table.Rows[0][(DataColumn)parentField]);
+                parentField.Table.Rows[0][parentField] = parentField.FireProcessNewData(parentField.Table.Rows[0][parentField]);
             }
             catch (Exception)
             {
                 // Any failure in evaluation, casting or processing leaves the field empty (DBNull)
                 // with a zero PreShiftValue, and listeners are still notified of the empty value.
                 parentField.PreShiftValue = 0;
-                parentField.Table.Rows[0][(DataColumn)parentField] = DBNull.Value;
+                parentField.Table.Rows[0][parentField] = DBNull.Value;
                 parentField.FireProcessNewData(DBNull.Value);
             }
             // Runs after both the success and the failure paths, so the display always reflects

@@ -1176,7 +1176,7 @@ namespace ELNODOR.Data
 							// Bits 36–51 of the 52-bit frame. Only 0xFFFF is treated as a reading.
 							// One other pattern keeps the previous value, and anything else gives
 							// null.
-							ushort mtyHeader = (ushort)((rawData >> 36) & (ushort)0xFFFF);
+							ushort mtyHeader = (ushort)((rawData >> 36) & 0xFFFF);
 							if(mtyHeader != 0xFFFF)
 							{
 								if(mtyHeader == 0xBFFF)
