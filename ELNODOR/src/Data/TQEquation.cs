@@ -194,8 +194,7 @@ namespace ELNODOR.Data
             // Duplicate variable names collapse in the set. The result is true only when every
             // identifier in the equation has a reference and no reference names a variable the
             // equation lacks.
-            bool identical = a.SetEquals(fromEquation);
-            return identical;
+            return a.SetEquals(fromEquation);
         }
 
         #endregion

@@ -954,8 +954,7 @@ namespace ELNODOR.Data
 			// save last data value incase the new value can not be computed
 			object oldValue = row[this];
 
-            object dataValue = new object();
-            dataValue = DBNull.Value;
+            object dataValue = DBNull.Value;
 			bool updated = false;
 
 			int currentOffset = dataByteOffset ; 
