@@ -80,18 +80,18 @@ namespace ELNODOR.Data
 		/// With -1 the new number is one above the highest existing number, so series 1, 2 and 5
 		/// give 6; an empty list gives 1. Any other value is used as the number itself.
 		/// </summary>
-		public DataSeries AddNewSeries(short newIndex) 
+		public DataSeries AddNewSeries(short seriesNumber) 
 		{
 			// -1 means take the series number from the highest existing one + 1
 			// Otherwise, use the given number.
 			
 			short highestNumber = 0;
 
-			if(newIndex > -1)
+			if(seriesNumber > -1)
 			{
-				// Subtracting one here cancels the +1 below, so newIndex becomes the series number
+				// Subtracting one here cancels the +1 below, so the new series gets seriesNumber
 				// unchanged.
-				highestNumber = (short)(newIndex - 1);
+				highestNumber = (short)(seriesNumber - 1);
 			}
 			else
 			{

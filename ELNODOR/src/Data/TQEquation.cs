@@ -185,16 +185,16 @@ namespace ELNODOR.Data
 
         public bool AllInputsHaveRefFields()
         {
-            var a = new System.Collections.Generic.HashSet<char>();
+            var fromReferences = new System.Collections.Generic.HashSet<char>();
             foreach (RefFieldItem refF in RefFieldsCollection)
-                a.Add(refF.VariableName);
+                fromReferences.Add(refF.VariableName);
 
             System.Collections.Generic.HashSet<char> fromEquation =
                 equation.InputIdentifiersToHashSet(); 
             // Duplicate variable names collapse in the set. The result is true only when every
             // identifier in the equation has a reference and no reference names a variable the
             // equation lacks.
-            return a.SetEquals(fromEquation);
+            return fromReferences.SetEquals(fromEquation);
         }
 
         #endregion
