@@ -779,7 +779,7 @@ namespace ELNODOR.UI
                         // A header row is sized when a group of _maxHeadersPerGroup fields is
                         // complete or the last field is reached; the value rows keep their
                         // template height.
-                        if ((c % _maxHeadersPerGroup) == 0 || (object)f == (object)_fields[_fields.Count - 1])
+                        if ((c % _maxHeadersPerGroup) == 0 || f == _fields[_fields.Count - 1])
                         {
                             if (height > 0)
                                 if (grid.Rows[gridRow * (1 + _valuesPerHeader)].Height != (height + 4))
@@ -977,7 +977,7 @@ namespace ELNODOR.UI
         /// </summary>
         public void InvalidateByField(TQField f)
         {
-            int i = _fields.IndexOf((GridField)(object)f);
+            int i = _fields.IndexOf((GridField)f);
             if (i == -1)
             {
                 grid.Invalidate();

@@ -130,7 +130,7 @@ namespace ELNODOR.UI
             // text still overflows.
             while (sizeUsed.Width > this.Width && fontSize > 6.0f)
             {
-                float newFontSize = (this.Width / (sizeUsed.Width + 5.0f)) * (float)fontSize;
+                float newFontSize = (this.Width / (sizeUsed.Width + 5.0f)) * fontSize;
                 // Forces at least a 10% cut so the loop cannot stall on an unchanged size.
                 if (newFontSize == fontSize)
                 {

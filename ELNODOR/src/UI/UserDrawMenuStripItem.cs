@@ -39,7 +39,7 @@ namespace ELNODOR.UI
 		/// </summary>
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			Parent.Renderer.DrawItemBackground(new ToolStripItemRenderEventArgs(e.Graphics, (ToolStripItem)this)); 
+			Parent.Renderer.DrawItemBackground(new ToolStripItemRenderEventArgs(e.Graphics, this)); 
 			Rectangle r = this.ContentRectangle;
 			r.Offset(0, 5);
 			lbl.RenderTo(e.Graphics, r);
