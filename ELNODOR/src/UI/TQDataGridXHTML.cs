@@ -808,7 +808,7 @@ namespace ELNODOR.UI
                                 height = Math.Max(height, f.Header.PreferredHeight);
                             }
                             // Each row is sized once, after its last department has been scanned.
-                            if ((c == ((grid.ColumnCount / (_valuesPerHeader + 1)) - 1)) && height > 0 && grid.Rows[gridRow].Height != (height + + 4))
+                            if ((c == ((grid.ColumnCount / (_valuesPerHeader + 1)) - 1)) && height > 0 && grid.Rows[gridRow].Height != (height + 4))
                                 grid.Rows[gridRow].Height = (height + 4);
                         }
                     }
