@@ -1238,7 +1238,7 @@ namespace ELNODOR.UI
       //hence I have to manually select LogCheckbox to keep
       //datagrid selection active.
 
-      if (e.KeyChar == (char)13 || e.KeyChar == (char)27)
+      if (e.KeyChar == (char)Keys.Return || e.KeyChar == (char)Keys.Escape)
       {
         this.LogCheckBox.Focus();
       }
