@@ -1026,12 +1026,12 @@ namespace ELNODOR.UI
 
 
             int rownum;
-            bool vert;
+            bool headerCell;
             int fldNo;
             if (_layout == GridLayout.Horizontal)
             {
                 rownum = (gridRow % (1 + _valuesPerHeader));
-                vert = (rownum == 0);
+                headerCell = (rownum == 0);
                 fldNo = (gridRow / (1 + _valuesPerHeader)) * _maxHeadersPerGroup + (gridColumn % _maxHeadersPerGroup);
                 if (fldNo >= _fields.Count)
                     return;
@@ -1039,7 +1039,7 @@ namespace ELNODOR.UI
             else
             {
                 rownum = (gridColumn % (1 + _valuesPerHeader));
-                vert = (rownum == 0);
+                headerCell = (rownum == 0);
                 fldNo = (gridColumn / (1 + _valuesPerHeader)) * _maxHeadersPerGroup + (gridRow % _maxHeadersPerGroup);
                 if (fldNo >= _fields.Count)
                     return;
@@ -1052,9 +1052,9 @@ namespace ELNODOR.UI
                 // Moves back to the header cell so that it and the next cell cover the header and
                 // its first value; in vertical layout the next cell is in the next column.
                 bool across = (_layout == GridLayout.Vertical);
-                if (!vert && across)
+                if (!headerCell && across)
                     gridColumn--;
-                else if (!vert)
+                else if (!headerCell)
                     gridRow--;
 
                 grid.InvalidateCell(gridColumn, gridRow);
