@@ -48,8 +48,7 @@ namespace ELNODOR.UI
 		public override System.Drawing.Size GetPreferredSize(System.Drawing.Size constrainingSize)
 		{
 			// Adds 10 pixels each way around the label's preferred size.
-			Size s = new Size(10 + lbl.PreferredWidth, 10 + lbl.PreferredHeight);
-			return s;
+			return new Size(10 + lbl.PreferredWidth, 10 + lbl.PreferredHeight);
 		}
 
 	}

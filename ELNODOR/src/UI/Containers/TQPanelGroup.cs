@@ -286,8 +286,7 @@ namespace ELNODOR.UI.Containers
             Control topFrm = this.Parent;
             while (!(topFrm is IDiagnosticForm)) topFrm = topFrm.Parent;
             IDiagnosticForm form = topFrm as IDiagnosticForm;
-            bool DiagnosticMode = form.DiagnosticMode;
-            if (DiagnosticMode)
+            if (form.DiagnosticMode)
             {
                 MenuItem mi2 = new MenuItem("Add Test Box - Temperature and Flow");
                 mi2.Click += new EventHandler(mi2_Click_AddTestFields);
