@@ -293,8 +293,8 @@ namespace ELNODOR.Communications
         {
             // Busy-waits while pumping messages, so UI events, including queued ReadData calls,
             // can run during any delay. Zero or negative values return at once.
-            DateTime startTime = DateTime.Now.AddMilliseconds(mseconds);
-            while (DateTime.Now < startTime)
+            DateTime endTime = DateTime.Now.AddMilliseconds(mseconds);
+            while (DateTime.Now < endTime)
                 Application.DoEvents();
         }
  

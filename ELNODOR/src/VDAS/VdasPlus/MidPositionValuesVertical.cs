@@ -347,9 +347,9 @@ namespace ELNODOR.VDAS.VdasPlus {
                 } else {
                     TraceParams tp = FindTraceParamsUnderMouse(e.Y);
                     if (tp != null) {
-                        TraceParams og = selectedTrace;
+                        TraceParams previous = selectedTrace;
                         selectedTrace = tp;
-                        InvalidateTraceValue(og);
+                        InvalidateTraceValue(previous);
                         InvalidateTraceValue(selectedTrace);
                     }
                 }

@@ -542,8 +542,8 @@ namespace ELNODOR.VDAS.VdasPlus
                         this.toolStripLabelY.Visible = true;
                     }
 
-                    var valText = this.traceParams.CursorY;
-                    var val = Math.Abs(valText);
+                    var cursorY = this.traceParams.CursorY;
+                    var val = Math.Abs(cursorY);
                     string fmt;
                     // The digit count follows the vertical scale, and values above 999 always drop
                     // decimals. Example: 2.5 units per division gives "F2", so 1.234 shows as
@@ -564,7 +564,7 @@ namespace ELNODOR.VDAS.VdasPlus
                     {
                         fmt = "F3";
                     }
-                    str = valText.ToString(fmt);
+                    str = cursorY.ToString(fmt);
                 }
                 str = "Y = " + str;
                 if (this.toolStripLabelY.Txt != str)
