@@ -30,8 +30,7 @@ namespace XamlHost
 			var children = (Child as Grid).Children;
 			var childCtrl = children.Count == 0 ? null : children[0] as FrameworkElement;
 			if(childCtrl == null) { return null; }
-			UIElement uie = (UIElement)childCtrl.FindName(name);
-			return uie;
+			return (UIElement)childCtrl.FindName(name);
 		}
 
 		private UIElement getXAMLResource(string filename, string assemblyName)

@@ -71,9 +71,7 @@ namespace ELNODOR.VDAS.VdasPlus
                 tot += values[i];
             }
 
-            double avg = tot / valCount;
-
-            return avg;
+            return tot / valCount;
         }
 	}
 }
